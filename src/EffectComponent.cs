@@ -1,0 +1,9 @@
+using FourCrush.Scenes.Game;
+
+public class EffectComponent : BaseComponent
+{
+    protected override void OnSpawn()
+    {
+        base.OnSpawn();
+    }
+}

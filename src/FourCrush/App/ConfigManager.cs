@@ -1,0 +1,11 @@
+using FourCrush.Scenes.Game.Config;
+using SyroLio.Exceptions;
+
+namespace FourCrush.App
+{
+    public class ConfigManager
+    {
+        private readonly FieldConfig _fieldConfig;
+        private readonly ShapeConfig _shapeConfig;
+    }
+}

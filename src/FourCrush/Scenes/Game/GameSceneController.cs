@@ -1,0 +1,101 @@
+using FourCrush.App;
+using FourCrush.Scenes.Game.States;
+using FourCrush.Scenes.Game.PowerUps;
+using FourCrush.UI.Common.Popups;
+using FourCrush.UI.Game.Popups;
+using FourCrush.UI;
+
+using SyroLio.Core;
+using SyroLio.UI;
+
+
+using UnityEngine;
+using FourCrush.Scenes.Game.Pool;
+
+namespace FourCrush.Scenes.Game
+{
+    [UISceneName("Game")]
+    public class GameSceneController : UISceneController, IStateMachineContainer
+    {
+        [SerializeField]
+        private GameSceneView _view;
+
+        public GameSceneView View { get { return _view; } }
+
+        public PowerUpController PowerUpController { get; private set; }
+
+        public FieldController FieldController { get; private set; }
+
+        public readonly StateMachine StateMachine;
+
+        public PoolManager PoolManager { get; private set; }
+
+        public GameSceneController()
+        {
+            StateMachine = new StateMachine(this);
+            PoolManager = new PoolManager();
+            FieldController = new FieldController(this, PoolManager);
+            PowerUpController = new PowerUpController(this);
+        }
+
+        protected override void OnStart(params object[] args)
+        {
+            _view.Model = new GameSceneModel(AppController.Instance.Model);
+            _view.CoinsComponent.CoinsButton.onClick.AddListener(OnCoinsButtonClicked);
+            _view.BestScoreComponent.BestScoreButton.onClick.AddListener(OnPowerUpButtonClicked);
+            _view.PauseButton.onClick.AddListener(OnPauseButtonClicked);
+            StateMachine.ApplyState<GameInitializationState>(false);
+        }
+
+        protected override void OnReleaseResources()
+        {
+            base.OnReleaseResources();
+            _view.CoinsComponent.CoinsButton.onClick.RemoveListener(OnCoinsButtonClicked);
+            _view.BestScoreComponent.BestScoreButton.onClick.RemoveListener(OnPowerUpButtonClicked);
+            _view.PauseButton.onClick.RemoveListener(OnPauseButtonClicked);
+        }
+
+        public void Next(StateCommand previousState) { }
+        public GameObject GameObject { get { return gameObject; } }
+
+        private void OnCoinsButtonClicked()
+        {
+            AbstractSoundManager<SoundManager, SoundEffect, MusicTheme>.Instance.PlayEffect(SoundEffect.Button);
+            var popup = MonoSingleton<PopUpManager>.Instance.OpenPopUp<ShopPopUpController>(true);
+            popup.ModelUpdated += () => _view.Model.SetChanged();
+        }
+
+        private void OnPowerUpButtonClicked()
+        {
+            AbstractSoundManager<SoundManager, SoundEffect, MusicTheme>.Instance.PlayEffect(SoundEffect.Button);
+            MonoSingleton<PopUpManager>.Instance.OpenPopUp<BoostersShopPopUpController>();
+        }
+
+        private void OnPauseButtonClicked()
+        {
+            AbstractSoundManager<SoundManager, SoundEffect, MusicTheme>.Instance.PlayEffect(SoundEffect.Button);
+            if (AppController.Instance.Model.CurrentBestScore < View.Model.CurrentScore)
+            {
+                AppController.Instance.Model.CurrentBestScore = View.Model.CurrentScore;
+            }
+
+            Sources.FourCrush.Configs.GlobalConfig saver = new Sources.FourCrush.Configs.GlobalConfig(string.Empty);
+            saver.Model = AppController.Instance.Model;
+            saver.Save();
+            
+            PausePopUpController pausePopup = MonoSingleton<PopUpManager>.Instance.OpenPopUp<PausePopUpController>(this);
+            pausePopup.ChangeState += OnChangeState;
+        }
+
+        private void OnChangeState()
+        {
+            if (AppController.Instance.Model.CurrentBestScore < View.Model.CurrentScore)
+            {
+                AppController.Instance.Model.CurrentBestScore = View.Model.CurrentScore;
+            }
+
+            StateMachine.ApplyState<GameInitializationState>(false);
+        }
+
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace FourCrush.UI.Game.Popups
+{
+    [Serializable]
+    public class BoosterData
+    {
+        public string Name;
+        public int Price;
+    }
+}

@@ -1,0 +1,23 @@
+using DG.Tweening;
+using SyroLio.Coroutine;
+using SyroLio.UI;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class RotateIndicatorComponent : MGComponent
+{
+    [SerializeField] private Image arrowsImage;
+
+    private Tweener _tweener;
+
+    private void OnEnable()
+    {
+        _tweener.Pause();
+        CoroutineRunner.EverySeconds(int.MaxValue, 2, Rotate, null);
+    }
+
+    private void Rotate(float time)
+    {
+        _tweener = arrowsImage.transform.DORotate(transform.rotation.eulerAngles + new Vector3(0, 0, -180), 0.75f);
+    }
+}
