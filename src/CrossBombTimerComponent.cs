@@ -1,7 +1,6 @@
 using DG.Tweening;
 using FourCrush.Scenes.Game;
 using FourCrush.Scenes.Game.Commands;
-using SyroLio.Audio;
 using SyroLio.Coroutine;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SyroLio.Audio;
 using SyroLio.Extentions;
 using UnityEngine;
 using UnityEngine.UI;

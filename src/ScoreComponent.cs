@@ -2,7 +2,6 @@ using DG.Tweening;
 using SyroLio.Coroutine;
 using SyroLio.UI;
 using System.Collections;
-using SyroLio.Audio;
 using UnityEngine;
 using UnityEngine.UI;
 

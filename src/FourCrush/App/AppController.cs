@@ -10,7 +10,6 @@ using SyroLio.UI;
 using Sources.FourCrush;
 using Sources.FourCrush.Configs;
 using UnityEngine;
-using Debug = SyroLio.Logger.Debug;
 using Object = UnityEngine.Object;
 
 namespace FourCrush.App

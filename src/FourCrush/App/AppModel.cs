@@ -1,6 +1,5 @@
 using System;
 using SyroLio.Core;
-using SyroLio.UI.Settings;
 
 namespace FourCrush.App
 {

@@ -1,5 +1,4 @@
 using FourCrush.Scenes.Game.Config;
-using SyroLio.Exceptions;
 
 namespace FourCrush.App
 {

@@ -1,11 +1,9 @@
 using System;
-using SyroLio.Audio;
 using UnityEngine;
 using FourCrush.Scenes.Game.Pool;
 using SyroLio.Extentions;
 using System.Collections;
 using SyroLio.Coroutine;
-using SyroLio.Timer;
 using UnityEngine.UI;
 using DG.Tweening;
 

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using FourCrush.Scenes.Game.Pool;
 using FourCrush.Scenes.Game.Utils;
-using SyroLio.Animation;
-using SyroLio.Audio;
 using SyroLio.Core;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System;
 using SyroLio.Core;
-using SyroLio.DataPresenter;
 using SyroLio.Extentions;
 using UnityEngine;
 

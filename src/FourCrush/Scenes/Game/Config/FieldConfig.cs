@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace FourCrush.Scenes.Game.Config
 {
-    public class FieldConfig : Config<FieldConfig, JsonSerializationPolicy>
+    public class FieldConfig : SyroLio.Configs.Config<FieldConfig, JsonSerializationPolicy>
     {
         public static readonly string FileName = "field_config.json";
         

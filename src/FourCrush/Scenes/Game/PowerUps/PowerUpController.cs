@@ -141,7 +141,7 @@ namespace FourCrush.Scenes.Game.PowerUps {
         }
 
         public void Reset() {
-            var config = Config<PoweUpConfig, JsonSerializationPolicy>.LoadFromResources(PoweUpConfig.FileName);
+            var config = SyroLio.Configs.Config<PoweUpConfig, JsonSerializationPolicy>.LoadFromResources(PoweUpConfig.FileName);
             _sceneController.View.Model.Coins += config.Boost5x5.Price * MonoSingleton<AppController>.Instance.Model.Bombs;
             _sceneController.View.Model.Coins += config.BoostRotate.Price * MonoSingleton<AppController>.Instance.Model.Rotates;
             _sceneController.View.Model.Coins += config.BoostRemove.Price * MonoSingleton<AppController>.Instance.Model.Removes;

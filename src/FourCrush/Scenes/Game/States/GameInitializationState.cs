@@ -31,12 +31,12 @@ public class GameInitializationState : GameState {
 
 		_model.SelectedCellMap = new List<CellComponent>();
 
-		var rawData = Config<ShapeConfig, JsonSerializationPolicy>
+		var rawData = SyroLio.Configs.Config<ShapeConfig, JsonSerializationPolicy>
 				.LoadFromResources("shapes_config.json");
 
 		var bricksConfig = rawData.Shapes;
-		var fieldConfig = Config<FieldConfig, JsonSerializationPolicy>.Load(FieldConfig.FileName)
-				?? Config<FieldConfig, JsonSerializationPolicy>.LoadFromResources(FieldConfig.FileName);
+		var fieldConfig = SyroLio.Configs.Config<FieldConfig, JsonSerializationPolicy>.Load(FieldConfig.FileName)
+				?? SyroLio.Configs.Config<FieldConfig, JsonSerializationPolicy>.LoadFromResources(FieldConfig.FileName);
 
 		View.Model.CurrentScore = fieldConfig.Score;
 

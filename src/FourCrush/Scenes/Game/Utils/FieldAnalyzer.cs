@@ -5,7 +5,6 @@ using FourCrush.Scenes.Game.Domain;
 using FourCrush.Scenes.Game.States;
 using SyroLio.Core;
 using UnityEngine;
-using UnityEngine.Profiling;
 
 namespace FourCrush.Scenes.Game.Utils
 {
