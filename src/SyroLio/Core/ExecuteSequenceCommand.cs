@@ -49,10 +49,11 @@ namespace SyroLio.Core
             if (IsRunning == false)
                 return;
 
-            // A fault does not stop the sequence; the next command still runs. Successes are not
-            // recorded here, so SucceedCommands stays empty.
+            // A fault does not stop the sequence; the next command still runs.
             if(success==false)
                 FaultedCommands.Add(command);
+            else
+                SucceedCommands.Add(command);
 
             ExecuteNext();
         }

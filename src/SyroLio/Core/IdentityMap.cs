@@ -38,9 +38,8 @@ namespace SyroLio.Core
         {
             if (_items.ContainsKey(key) == false)
             {
-				// Only logs. The indexer below still throws KeyNotFoundException for a missing
-				// key.
 				MonoLog.LogWarning(MonoLogChannel.Core, "Object with key " + key + " does not exists");
+				return default(T);
             }
 
             return _items[key];

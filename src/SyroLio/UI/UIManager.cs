@@ -222,9 +222,6 @@ namespace SyroLio.UI
             // registers.
             _currentSceneController = null;
             _currentSceneType = type;
-            // Pushed before the attribute check, so a type without the attribute throws and leaves
-            // this array for the next PollArgs.
-            _args.Push(args);
 
             var sceneName = GetSceneNameAttribute(_currentSceneType);
             if (sceneName == null)
@@ -232,6 +229,7 @@ namespace SyroLio.UI
                 throw new Exception(string.Format("Scene name for type {0} not defined. Use UISceneNameAttribute",
                     _currentSceneType));
             }
+            _args.Push(args);
 
             Log.MonoLog.Log(Log.MonoLogChannel.Scene, "Load scene " + sceneName.Name);
 
@@ -244,7 +242,6 @@ namespace SyroLio.UI
         {
             _currentSceneController = null;
             _currentSceneType = type;
-            _args.Push(args);
 
             var sceneName = GetSceneNameAttribute(_currentSceneType);
             if (sceneName == null)
@@ -252,6 +249,7 @@ namespace SyroLio.UI
                 throw new Exception(string.Format("Scene name for type {0} not defined. Use UISceneNameAttribute",
                     _currentSceneType));
             }
+            _args.Push(args);
 
             Log.MonoLog.Log(Log.MonoLogChannel.Scene, "Load scene " + sceneName.Name);
             return SceneManager.LoadSceneAsync(sceneName.Name, LoadSceneMode.Additive);
@@ -265,7 +263,6 @@ namespace SyroLio.UI
         {
             _currentSceneController = null;
             _currentSceneType = type;
-            _args.Push(args);
 
             var sceneName = GetSceneNameAttribute(_currentSceneType);
             if (sceneName == null)
@@ -273,6 +270,7 @@ namespace SyroLio.UI
                 throw new Exception(string.Format("Scene name for type {0} not defined. Use UISceneNameAttribute",
                     _currentSceneType));
             }
+            _args.Push(args);
 
             Log.MonoLog.Log(Log.MonoLogChannel.Scene, "Load scene " + sceneName.Name);
 

@@ -1,0 +1,8 @@
+namespace FourCrush.App
+{
+    public enum Mode
+    {
+        Day,
+        Night
+    }
+}

@@ -1,0 +1,7 @@
+namespace FourCrush.Scenes.Game
+{
+    public enum AcvitePowerUp
+    {
+        NONE
+    }
+}

@@ -1,0 +1,6 @@
+namespace FourCrush.Scenes.Game.Pool
+{
+    public interface IPoolable
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace FourCrush.Scenes.Game.PowerUps
+{
+    public enum PowerUpType
+    {
+        NONE,
+        BOMB,
+        ROTATE,
+        REMOVE
+    }
+}

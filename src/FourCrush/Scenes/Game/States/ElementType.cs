@@ -1,0 +1,11 @@
+namespace FourCrush.Scenes.Game.States
+{
+    public enum ElementType
+    {
+        NONE,
+        RED,
+        GREEN,
+        BLUE,
+        GREY
+    }
+}

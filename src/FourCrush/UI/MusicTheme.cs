@@ -1,0 +1,6 @@
+namespace FourCrush.UI
+{
+    public enum MusicTheme
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace FourCrush.UI
+{
+    public enum SoundEffect
+    {
+        Button,
+        Destroy,
+        Figure,
+        GameOver
+    }
+}

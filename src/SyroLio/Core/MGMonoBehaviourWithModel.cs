@@ -1,0 +1,38 @@
+namespace SyroLio.Core
+{
+    /// <summary>
+    /// Observes Model: OnModelChanged runs on each SetChanged, not when Model is assigned.
+    /// </summary>
+    public class MGMonoBehaviourWithModel<T> : MGMonoBehaviour, IObserver where T : Observable
+    {
+        private T _model;
+
+        public T Model
+        {
+            get { return _model; }
+            set
+            {
+                if (_model != null)
+                    _model.RemoveObserver(this);
+                _model = value;
+                if (_model != null)
+                    _model.AddObserver(this);
+            }
+        }
+
+        public void OnObjectChanged(Observable observable)
+        {
+            OnModelChanged(_model);
+        }
+
+        protected virtual void OnModelChanged(T model)
+        {
+        }
+
+        private void OnDestroy()
+        {
+            if (_model != null)
+                _model.RemoveObserver(this);
+        }
+    }
+}

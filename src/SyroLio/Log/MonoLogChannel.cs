@@ -1,0 +1,10 @@
+namespace SyroLio.Log
+{
+    public enum MonoLogChannel
+    {
+        Core,
+        DeepDraratorCore,
+        UI,
+        Scene
+    }
+}

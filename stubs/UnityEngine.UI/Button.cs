@@ -1,0 +1,34 @@
+// Stand-in for Unity UI's Selectable and Button: a click invokes onClick when the button is active and interactable.
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Selectable : MonoBehaviour
+    {
+        [SerializeField] private bool _interactable = true;
+
+        public bool interactable
+        {
+            get => _interactable;
+            set => _interactable = value;
+        }
+    }
+
+    public class Button : Selectable, IPointerClickHandler
+    {
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (isActiveAndEnabled && interactable)
+            {
+                onClick.Invoke();
+            }
+        }
+
+        public class ButtonClickedEvent : UnityEvent
+        {
+        }
+    }
+}
