@@ -140,6 +140,10 @@ namespace FourCrush.Play
         {
             foreach (var gameObject in Engine.GameObjects)
             {
+                if (PathOf(gameObject).StartsWith("[POOL]", StringComparison.Ordinal))
+                {
+                    continue; // the pool lies outside the canvas: no player sees it
+                }
                 foreach (var text in gameObject.GetComponents<Text>())
                 {
                     if (text.isActiveAndEnabled)
@@ -158,8 +162,11 @@ namespace FourCrush.Play
             {
                 return;
             }
-            output.Write("field:\n" + Grid(field.Cells, 11) + "current:\n" + Grid(field.CurrentShapeComponent.Cells, 4)
-                + "next:\n" + Grid(field.NextShapeComponent.Cells, 4));
+            output.Write("field:\n" + Grid(field.Cells, 11) + "current:\n" + Grid(field.CurrentShapeComponent.Cells, 4));
+            if (field.NextShapeComponent.gameObject.activeInHierarchy)
+            {
+                output.Write("next:\n" + Grid(field.NextShapeComponent.Cells, 4));
+            }
         }
 
         // '.' empty, R G B Y the four colours, * bomb, + cross bomb, | vertical, - horizontal, @ power bomb.

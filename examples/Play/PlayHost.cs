@@ -50,7 +50,8 @@ namespace FourCrush.Play
             Engine.Frame();
         }
 
-        // The field as the scene file lays it out: 11x11 cells of 70 centred at (0,0), the shapes below it.
+        // The field as the scene file lays it out: 11x11 cells of 70 centred at (0,0), the shapes below it,
+        // the next shape inside the preview rect that the settings hide.
         // A shape's pivot is its top-left corner, so a shape dragged by its corner onto a cell's centre
         // (pointer + 25 up, offset (-18,16)) hovers that cell's row and column.
         private static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
@@ -68,6 +69,7 @@ namespace FourCrush.Play
                 field.Cells[k].Rect.sizeDelta = new Vector2(70, 70);
             }
             PlaceShape(field.CurrentShapeComponent, new Vector3(0, -520, 0));
+            field.NextShapeComponent.transform.SetParent(field.NextShapeRect);
             PlaceShape(field.NextShapeComponent, new Vector3(300, -520, 0));
         }
 

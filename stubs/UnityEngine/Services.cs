@@ -111,14 +111,9 @@ namespace UnityEngine
     {
         public AudioClip clip { get; set; }
 
-        public void Play()
-        {
-            Console.WriteLine("Sound: " + clip?.name);
-        }
-
         public void PlayOneShot(AudioClip clip)
         {
-            Console.WriteLine("Sound: " + clip?.name);
+            if (AudioListener.volume > 0) Console.WriteLine("Sound: " + clip?.name);
         }
     }
 

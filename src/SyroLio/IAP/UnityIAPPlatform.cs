@@ -27,11 +27,6 @@ namespace SyroLio.IAP
 
         public void Purchase(string id)
         {
-            if (_storeController == null)
-            {
-                OnFailed.SafeInvoke("Store is not initialized");
-                return;
-            }
             _storeController.InitiatePurchase(id);
         }
 

@@ -50,7 +50,7 @@ namespace FourCrush.UI.Common.Popups
 
         private void OnInterstitialAdRewardLoded()
         {
-            UnityAdService.Instance.Show(OnInterstitialAdRewardLoded);
+            UnityAdService.Instance.ShowInterstitial(OnInterstitialAdRewardLoded);
         }
 
         private void OnAdFailed()

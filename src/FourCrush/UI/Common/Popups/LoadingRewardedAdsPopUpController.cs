@@ -53,7 +53,7 @@ namespace FourCrush.UI.Common.Popups
 
         private void OnInterstitialAdRewardLoded()
         {
-            UnityAdService.Instance.Show(OnInterstitialAdRewardLoded);
+            UnityAdService.Instance.ShowInterstitial(OnInterstitialAdRewardLoded);
         }
 
         private void OnAdFailed()
