@@ -18,7 +18,7 @@ public class PartsThrowEffectComponent : EffectComponent
             _partsImages[i].rectTransform.anchoredPosition = new Vector2(0, 0);
             _partsImages[i].rectTransform.rotation = Quaternion.identity;
             _partsImages[i].rectTransform.sizeDelta = new Vector2(70, 70);
-            _partsImages[i].color = new Color(_partsImages[i].color.r, _partsImages[i].color.g, _partsImages[i].color.b, 255);
+            _partsImages[i].color = new Color(_partsImages[i].color.r, _partsImages[i].color.g, _partsImages[i].color.b, 1);
 
             float randomSize = (float)(new System.Random().NextDouble() * .5 + .5) * 70;
             Vector2 endPos = new Vector2(randomSize, randomSize);

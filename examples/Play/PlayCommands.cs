@@ -24,6 +24,20 @@ namespace FourCrush.Play
                 Engine.Quit();
                 return false;
             }
+            try
+            {
+                Dispatch(command, words, output);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e); // as Unity's event system: a handler's exception is logged, the game goes on
+            }
+            Engine.Frame();
+            return true;
+        }
+
+        private static void Dispatch(string command, string[] words, TextWriter output)
+        {
             if (command == "wait" && words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var seconds))
             {
                 Engine.RunSeconds(seconds);
@@ -48,8 +62,6 @@ namespace FourCrush.Play
             {
                 output.WriteLine("usage: wait S | click NAME | drag NAME TO | pause | show | quit");
             }
-            Engine.Frame();
-            return true;
         }
 
         private static bool InputBlocked(TextWriter output)

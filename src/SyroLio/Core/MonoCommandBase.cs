@@ -11,6 +11,7 @@ namespace SyroLio.Core
     {
         private object[] _args;
         private bool _ownsGameObject;
+        private bool _started;
 
         public bool IsRunning { get; private set; }
 
@@ -42,6 +43,7 @@ namespace SyroLio.Core
             {
                 trigger.OnCommandStart(this, _args);
             }
+            _started = true;
             OnStart(_args);
         }
 
@@ -64,7 +66,9 @@ namespace SyroLio.Core
 
             IsRunning = false;
             OnFinishCommand(success);
-            OnReleaseResources();
+            // A command terminated before it started has acquired nothing to release.
+            if (_started)
+                OnReleaseResources();
 
             if (_ownsGameObject)
                 Destroy(gameObject);

@@ -45,7 +45,7 @@ namespace FourCrush.Scenes.Game
             _glow.SetActive(false);
             _jar.SetActive(true);
             
-            OnDespawned();
+            OnDespawn();
         }
     }
 }
