@@ -4,19 +4,16 @@ public static class ActionExtensions
 {
     public static void SafeInvoke(this Action action)
     {
-        if (action != null)
-            action();
+        action?.Invoke();
     }
 
     public static void SafeInvoke<T>(this Action<T> action, T arg)
     {
-        if (action != null)
-            action(arg);
+        action?.Invoke(arg);
     }
 
     public static void SafeInvoke<T1, T2>(this Action<T1, T2> action, T1 arg1, T2 arg2)
     {
-        if (action != null)
-            action(arg1, arg2);
+        action?.Invoke(arg1, arg2);
     }
 }

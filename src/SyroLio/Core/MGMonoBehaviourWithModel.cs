@@ -15,8 +15,7 @@ namespace SyroLio.Core
                 if (_model != null)
                     _model.RemoveObserver(this);
                 _model = value;
-                if (_model != null)
-                    _model.AddObserver(this);
+                _model.AddObserver(this);
             }
         }
 

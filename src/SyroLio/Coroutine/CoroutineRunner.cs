@@ -32,7 +32,7 @@ namespace SyroLio.Coroutine
         private static IEnumerator WaitRoutine(float seconds, Action action)
         {
             yield return new WaitForSeconds(seconds);
-            action.SafeInvoke();
+            action();
         }
 
         private static IEnumerator EverySecondsRoutine(float duration, float interval, Action<float> tick, Action finish)
@@ -42,7 +42,7 @@ namespace SyroLio.Coroutine
             {
                 yield return new WaitForSeconds(interval);
                 elapsed += interval;
-                tick.SafeInvoke(elapsed);
+                tick(elapsed);
             }
             finish.SafeInvoke();
         }

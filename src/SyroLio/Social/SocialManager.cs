@@ -30,15 +30,13 @@ namespace SyroLio.Social
         private static void Authenticated(Action action)
         {
             if (UnityEngine.Social.localUser.authenticated)
-            {
                 action();
-                return;
-            }
-            UnityEngine.Social.localUser.Authenticate(success =>
-            {
-                if (success)
-                    action();
-            });
+            else
+                UnityEngine.Social.localUser.Authenticate(success =>
+                {
+                    if (success)
+                        action();
+                });
         }
     }
 }

@@ -2,7 +2,7 @@ namespace SyroLio.UI
 {
     public interface BlockerHandler
     {
-        void HandleShowBlocker(bool withLoadingMessage = false);
+        void HandleShowBlocker(bool withLoadingMessage);
         void HandleHideBlocker();
         bool GetIsShowedBlocker();
     }

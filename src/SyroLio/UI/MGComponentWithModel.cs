@@ -17,8 +17,7 @@ namespace SyroLio.UI
                 if (_model != null)
                     _model.RemoveObserver(this);
                 _model = value;
-                if (_model != null)
-                    _model.AddObserver(this);
+                _model.AddObserver(this);
             }
         }
 

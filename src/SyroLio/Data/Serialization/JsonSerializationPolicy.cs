@@ -19,8 +19,6 @@ namespace SyroLio.Data.Serialization
             ContractResolver = new PublicFieldsContractResolver()
         };
 
-        public JsonSerializationPolicy() {}
-
         public override string FileExtention => "json";
 
         public override T Restore<T>(Stream stream)
