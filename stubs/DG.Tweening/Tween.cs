@@ -45,7 +45,7 @@ namespace DG.Tweening
                     continue;
                 }
                 apply = apply ?? startup();
-                elapsed += Time.deltaTime;
+                elapsed += Engine.FrameTime;
                 float t = duration > 0 ? elapsed / duration : 1;
                 apply(t);
                 if (t >= 1)
@@ -80,7 +80,7 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
             return new Tweener(target, duration, () =>
             {
@@ -89,7 +89,7 @@ namespace DG.Tweening
             });
         }
 
-        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
             return new Tweener(target, duration, () =>
             {
@@ -117,17 +117,17 @@ namespace DG.Tweening
             });
         }
 
-        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration)
         {
             return new Tweener(target, duration, () =>
             {
                 Vector3 from = target.localRotation.eulerAngles;
-                Vector3 to = RotationEnd(from, endValue, mode);
+                Vector3 to = RotationEnd(from, endValue, RotateMode.Fast);
                 return t => target.localRotation = Quaternion.Euler(t >= 1 ? endValue : Lerp(from, to, t));
             });
         }
 
-        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
         {
             return new Tweener(target, duration, () =>
             {
@@ -136,7 +136,7 @@ namespace DG.Tweening
             });
         }
 
-        public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
+        public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration)
         {
             return new Tweener(target, duration, () =>
             {

@@ -24,27 +24,19 @@ namespace UnityEngine
             callback?.Invoke(true);
         }
 
-        public static void ShowLeaderboardUI()
-        {
-            if (_scores.Count == 0)
-            {
-                Console.WriteLine("Leaderboard: no scores");
-            }
-            foreach (var score in _scores)
-            {
-                Console.WriteLine($"Leaderboard: {score.Key} {score.Value}");
-            }
-        }
+        public static void ShowLeaderboardUI() => Print(_scores, "Leaderboard", "Leaderboard: no scores");
 
-        public static void ShowAchievementsUI()
+        public static void ShowAchievementsUI() => Print(_progress, "Achievement", "Achievements: none");
+
+        private static void Print<T>(Dictionary<string, T> kept, string label, string none)
         {
-            if (_progress.Count == 0)
+            if (kept.Count == 0)
             {
-                Console.WriteLine("Achievements: none");
+                Console.WriteLine(none);
             }
-            foreach (var progress in _progress)
+            foreach (var pair in kept)
             {
-                Console.WriteLine($"Achievement: {progress.Key} {progress.Value}");
+                Console.WriteLine($"{label}: {pair.Key} {pair.Value}");
             }
         }
 

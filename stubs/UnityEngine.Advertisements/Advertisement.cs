@@ -23,9 +23,7 @@ namespace UnityEngine.Advertisements
 
     public enum UnityAdsShowCompletionState
     {
-        SKIPPED,
-        COMPLETED,
-        UNKNOWN
+        COMPLETED
     }
 
     public interface IUnityAdsInitializationListener
@@ -57,15 +55,9 @@ namespace UnityEngine.Advertisements
     {
         private static readonly HashSet<string> _loaded = new HashSet<string>();
 
-        public static bool isInitialized { get; private set; }
-
         public static void Initialize(string gameId, bool testMode, IUnityAdsInitializationListener listener)
         {
-            HiddenRunner.Later(() =>
-            {
-                isInitialized = true;
-                listener.OnInitializationComplete();
-            });
+            HiddenRunner.Later(listener.OnInitializationComplete);
         }
 
         public static void Load(string placementId, IUnityAdsLoadListener listener)

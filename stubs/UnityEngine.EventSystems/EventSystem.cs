@@ -31,11 +31,6 @@ namespace UnityEngine.EventSystems
         public Camera pressEventCamera { get; set; }
     }
 
-    public interface IPointerClickHandler
-    {
-        void OnPointerClick(PointerEventData eventData);
-    }
-
     public interface IBeginDragHandler
     {
         void OnBeginDrag(PointerEventData eventData);

@@ -10,26 +10,20 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
-        private readonly List<Delegate> _calls = new List<Delegate>();
+        private protected readonly List<Delegate> _calls = new List<Delegate>();
 
         public void RemoveAllListeners() => _calls.Clear();
-
-        private protected void Add(Delegate call) => _calls.Add(call);
-
-        private protected void Remove(Delegate call) => _calls.RemoveAll(c => c.Equals(call));
-
-        private protected Delegate[] Calls => _calls.ToArray();
     }
 
     public class UnityEvent : UnityEventBase
     {
-        public void AddListener(UnityAction call) => Add(call);
+        public void AddListener(UnityAction call) => _calls.Add(call);
 
-        public void RemoveListener(UnityAction call) => Remove(call);
+        public void RemoveListener(UnityAction call) => _calls.RemoveAll(c => c.Equals(call));
 
         public void Invoke()
         {
-            foreach (UnityAction call in Calls)
+            foreach (UnityAction call in _calls.ToArray())
             {
                 call();
             }
@@ -38,13 +32,11 @@ namespace UnityEngine.Events
 
     public class UnityEvent<T0> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0> call) => Add(call);
-
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
+        public void AddListener(UnityAction<T0> call) => _calls.Add(call);
 
         public void Invoke(T0 arg0)
         {
-            foreach (UnityAction<T0> call in Calls)
+            foreach (UnityAction<T0> call in _calls.ToArray())
             {
                 call(arg0);
             }

@@ -7,15 +7,12 @@ namespace UnityEngine.Purchasing
 {
     public enum ProductType
     {
-        Consumable,
-        NonConsumable,
-        Subscription
+        Consumable
     }
 
     public enum PurchaseProcessingResult
     {
-        Complete,
-        Pending
+        Complete
     }
 
     public enum PurchaseFailureReason
@@ -50,15 +47,12 @@ namespace UnityEngine.Purchasing
 
     public sealed class ProductDefinition
     {
-        public ProductDefinition(string id, ProductType type)
+        internal ProductDefinition(string id)
         {
             this.id = id;
-            this.type = type;
         }
 
         public string id { get; }
-
-        public ProductType type { get; }
     }
 
     public sealed class Product
@@ -94,7 +88,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            Products.Add(new Product(new ProductDefinition(id, type)));
+            Products.Add(new Product(new ProductDefinition(id)));
             return this;
         }
     }

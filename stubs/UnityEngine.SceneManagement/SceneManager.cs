@@ -22,14 +22,13 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
-            Engine.RequestScene(sceneName, mode, new AsyncOperation());
+            Engine.RequestScene(sceneName, mode);
         }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
-            var operation = new AsyncOperation();
-            Engine.RequestScene(sceneName, mode, operation);
-            return operation;
+            Engine.RequestScene(sceneName, mode);
+            return new AsyncOperation();
         }
 
         internal static void RaiseSceneLoaded(Scene scene, LoadSceneMode mode)
@@ -41,8 +40,7 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine
 {
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
-        public bool isDone { get; internal set; }
     }
 }

@@ -6,16 +6,10 @@ namespace UnityEngine.UI
 {
     public class Selectable : MonoBehaviour
     {
-        [SerializeField] private bool _interactable = true;
-
-        public bool interactable
-        {
-            get => _interactable;
-            set => _interactable = value;
-        }
+        public bool interactable { get; set; } = true;
     }
 
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : Selectable
     {
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
 

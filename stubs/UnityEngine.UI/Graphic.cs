@@ -5,30 +5,14 @@ namespace UnityEngine.UI
     {
         private static Material _defaultMaterial;
 
-        [SerializeField] private Color _color = Color.white;
         private Material _material;
 
-        public virtual Color color
-        {
-            get => _color;
-            set => _color = value;
-        }
+        public virtual Color color { get; set; } = Color.white;
 
         // With none set, the shared default UI material (and its default shader), as Unity gives.
         public virtual Material material
         {
-            get
-            {
-                if (_material != null)
-                {
-                    return _material;
-                }
-                if (_defaultMaterial == null)
-                {
-                    _defaultMaterial = new Material();
-                }
-                return _defaultMaterial;
-            }
+            get => _material ?? (_defaultMaterial ??= new Material());
             set => _material = value;
         }
 
@@ -41,23 +25,11 @@ namespace UnityEngine.UI
 
     public class Text : MaskableGraphic
     {
-        [SerializeField] private string _text = string.Empty;
-
-        public virtual string text
-        {
-            get => _text;
-            set => _text = value;
-        }
+        public virtual string text { get; set; } = string.Empty;
     }
 
     public class Image : MaskableGraphic
     {
-        [SerializeField] private Sprite _sprite;
-
-        public Sprite sprite
-        {
-            get => _sprite;
-            set => _sprite = value;
-        }
+        public Sprite sprite { get; set; }
     }
 }

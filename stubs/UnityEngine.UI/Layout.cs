@@ -5,13 +5,7 @@ namespace UnityEngine
 {
     public class RectOffset
     {
-        public int left { get; set; }
-
-        public int right { get; set; }
-
         public int top { get; set; }
-
-        public int bottom { get; set; }
     }
 }
 
@@ -19,7 +13,7 @@ namespace UnityEngine.UI
 {
     public class GridLayoutGroup : MonoBehaviour
     {
-        public Vector2 cellSize { get; set; } = new Vector2(100, 100);
+        public Vector2 cellSize { get; set; }
     }
 
     public class LayoutElement : MonoBehaviour
@@ -37,17 +31,16 @@ namespace UnityEngine.UI
 
         public TextAnchor childAlignment { get; set; }
 
-        public bool childForceExpandWidth { get; set; } = true;
+        public bool childForceExpandWidth { get; set; }
 
-        public bool childForceExpandHeight { get; set; } = true;
+        public bool childForceExpandHeight { get; set; }
 
         // Stacks the active children downwards from the top padding, each as tall as its preferred height.
         public void SetLayoutVertical()
         {
             float y = padding.top;
-            for (int i = 0; i < transform.childCount; i++)
+            foreach (RectTransform child in transform._children)
             {
-                var child = (RectTransform)transform.GetChild(i);
                 if (!child.gameObject.activeSelf)
                 {
                     continue;
@@ -62,13 +55,7 @@ namespace UnityEngine.UI
 
     public class ScrollRect : MonoBehaviour
     {
-        [SerializeField] private RectTransform _content;
-
-        public RectTransform content
-        {
-            get => _content;
-            set => _content = value;
-        }
+        public RectTransform content { get; set; }
 
         public bool vertical { get; set; } = true;
 

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's assets (materials, sprites, textures, sounds, text) and their loading (Resources, WWW).
 using System;
 using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -25,7 +26,7 @@ namespace UnityEngine
 
         public Shader shader { get; set; }
 
-        public int renderQueue { get; set; } = 2000;
+        public int renderQueue { get; set; }
     }
 
     public class Sprite : Object
@@ -68,16 +69,8 @@ namespace UnityEngine
             if (systemTypeInstance == typeof(TextAsset))
             {
                 var file = Path.Combine(AppContext.BaseDirectory, "Resources", path);
-                var dir = Path.GetDirectoryName(file);
-                if (!Directory.Exists(dir))
-                {
-                    return null;
-                }
-                foreach (var found in Directory.GetFiles(dir, Path.GetFileName(file) + ".*"))
-                {
-                    return new TextAsset(File.ReadAllText(found)) { name = Path.GetFileName(path) };
-                }
-                return null;
+                var found = Directory.GetFiles(Path.GetDirectoryName(file), Path.GetFileName(file) + ".*").FirstOrDefault();
+                return found == null ? null : new TextAsset(File.ReadAllText(found));
             }
             return Engine.LoadAsset(path, systemTypeInstance);
         }
@@ -87,9 +80,12 @@ namespace UnityEngine
     {
         public WWW(string url)
         {
-            var file = url.StartsWith("file://") ? url.Substring(7) : url;
-            bytes = File.Exists(file) ? File.ReadAllBytes(file) : new byte[0];
-            texture = File.Exists(file) ? new Texture2D { name = Path.GetFileName(file) } : null;
+            var file = new Uri(url).LocalPath;
+            if (File.Exists(file))
+            {
+                bytes = File.ReadAllBytes(file);
+                texture = new Texture2D();
+            }
         }
 
         public byte[] bytes { get; }

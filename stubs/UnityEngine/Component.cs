@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's Component, Behaviour and MonoBehaviour with coroutines.
-using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -15,13 +15,27 @@ namespace UnityEngine
 
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
 
-        public Component GetComponent(Type type) => _gameObject.GetComponent(type);
+        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
 
-        public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
+        // Active objects only, this one first.
+        public T[] GetComponentsInChildren<T>()
+        {
+            var result = new List<T>();
+            Collect(_gameObject, result);
+            return result.ToArray();
+        }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentInChildren<T>(includeInactive);
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentsInChildren<T>(includeInactive);
+        private static void Collect<T>(GameObject gameObject, List<T> result)
+        {
+            if (gameObject.activeInHierarchy)
+            {
+                result.AddRange(gameObject.GetComponents<T>());
+                foreach (var child in gameObject.transform._children)
+                {
+                    Collect(child.gameObject, result);
+                }
+            }
+        }
     }
 
     public class Behaviour : Component
@@ -61,21 +75,17 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction
+    public sealed class Coroutine
     {
-    }
-
-    public sealed class Coroutine : YieldInstruction
-    {
-        internal readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
+        internal IEnumerator _routine;
         internal MonoBehaviour _owner;
-        internal object _waitFor;
+        internal bool _endOfFrame;
         internal int _frame;
         internal double _until;
         internal bool _done;
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float _seconds;
 
@@ -85,7 +95,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
+    public sealed class WaitForEndOfFrame
     {
     }
 }

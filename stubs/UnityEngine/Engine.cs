@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -22,13 +21,12 @@ namespace UnityEngine
         private static readonly List<MonoBehaviour> _behaviours = new List<MonoBehaviour>();
         private static readonly List<Coroutine> _coroutines = new List<Coroutine>();
         private static readonly List<Object> _destroyQueue = new List<Object>();
-        private static readonly Queue<(string, LoadSceneMode, AsyncOperation)> _sceneRequests = new Queue<(string, LoadSceneMode, AsyncOperation)>();
+        private static readonly Queue<(string, LoadSceneMode)> _sceneRequests = new Queue<(string, LoadSceneMode)>();
         private static readonly Dictionary<(Type, string), MethodInfo> _messages = new Dictionary<(Type, string), MethodInfo>();
-        private static readonly Dictionary<(Type, bool), List<FieldInfo>> _fields = new Dictionary<(Type, bool), List<FieldInfo>>();
+        private static readonly Dictionary<Type, List<FieldInfo>> _fields = new Dictionary<Type, List<FieldInfo>>();
         private static Scene _activeScene;
         private static int _building;
-        private static long _ticks;
-        private static Camera _mainCamera;
+        private static int _ticks;
 
         public static void RegisterScene(string name, params Type[] rootComponents) => _scenes[name] = rootComponents;
 
@@ -40,7 +38,7 @@ namespace UnityEngine
 
         public static void LeaveEmpty(Type type, string field) => _leaveEmpty.Add((type, field));
 
-        public static IEnumerable<GameObject> GameObjects => _objects.FindAll(gameObject => !gameObject._destroyed);
+        public static IEnumerable<GameObject> GameObjects => _objects.ToArray();
 
         internal static float FrameTime => 1f / 60;
 
@@ -48,32 +46,20 @@ namespace UnityEngine
 
         internal static Scene ActiveScene => _activeScene;
 
-        internal static Camera MainCamera
-        {
-            get
-            {
-                if (_mainCamera == null)
-                {
-                    _mainCamera = (Camera)AttachComponent(new GameObject("Main Camera", true), typeof(Camera));
-                }
-                return _mainCamera;
-            }
-        }
-
         public static void Frame()
         {
             _ticks++;
             while (_sceneRequests.Count > 0)
             {
-                var (name, mode, operation) = _sceneRequests.Dequeue();
-                LoadScene(name, mode, operation);
+                var (name, mode) = _sceneRequests.Dequeue();
+                LoadScene(name, mode);
             }
             for (bool any = true; any;)
             {
                 any = false;
                 foreach (var behaviour in _behaviours.ToArray())
                 {
-                    if (behaviour._live && !behaviour._started && !behaviour._destroyed)
+                    if (behaviour._live && !behaviour._started)
                     {
                         any = behaviour._started = true;
                         Send(behaviour, "Start");
@@ -82,7 +68,7 @@ namespace UnityEngine
             }
             foreach (var behaviour in _behaviours.ToArray())
             {
-                if (behaviour._live && behaviour._started && !behaviour._destroyed)
+                if (behaviour._live && behaviour._started)
                 {
                     Send(behaviour, "Update");
                 }
@@ -112,7 +98,7 @@ namespace UnityEngine
             {
                 foreach (var behaviour in _behaviours.ToArray())
                 {
-                    if (behaviour._awoken && !behaviour._destroyed && behaviour.gameObject.activeInHierarchy)
+                    if (behaviour._awoken && behaviour.gameObject.activeInHierarchy)
                     {
                         Send(behaviour, "OnApplicationPause", paused);
                     }
@@ -124,7 +110,7 @@ namespace UnityEngine
         {
             foreach (var behaviour in _behaviours.ToArray())
             {
-                if (behaviour._awoken && !behaviour._destroyed)
+                if (behaviour._awoken)
                 {
                     Send(behaviour, "OnApplicationQuit");
                 }
@@ -151,7 +137,6 @@ namespace UnityEngine
             _destroyQueue.Clear();
             _sceneRequests.Clear();
             _assets.Clear();
-            _mainCamera = null;
             _activeScene = default;
             _ticks = 0;
         }
@@ -191,20 +176,20 @@ namespace UnityEngine
         // Awake and OnEnable for everything that has come alive in this active hierarchy.
         internal static void Wake(GameObject gameObject)
         {
-            if (_building > 0 || gameObject._isAsset || gameObject._destroyed || !gameObject.activeInHierarchy)
+            if (_building > 0 || gameObject._isAsset || !gameObject.activeInHierarchy)
             {
                 return;
             }
             foreach (var component in gameObject._components.ToArray())
             {
-                if (component is MonoBehaviour behaviour && !behaviour._destroyed)
+                if (component is MonoBehaviour behaviour)
                 {
                     if (!behaviour._awoken)
                     {
                         behaviour._awoken = true;
                         Send(behaviour, "Awake");
                     }
-                    if (behaviour._enabled && !behaviour._live && !behaviour._destroyed && gameObject.activeInHierarchy)
+                    if (behaviour._enabled && !behaviour._live && gameObject.activeInHierarchy)
                     {
                         behaviour._live = true;
                         Send(behaviour, "OnEnable");
@@ -223,12 +208,7 @@ namespace UnityEngine
             {
                 if (component is MonoBehaviour behaviour)
                 {
-                    StopCoroutines(behaviour);
-                    if (behaviour._live)
-                    {
-                        behaviour._live = false;
-                        Send(behaviour, "OnDisable");
-                    }
+                    Disable(behaviour);
                 }
             }
             foreach (var child in gameObject.transform._children.ToArray())
@@ -240,9 +220,19 @@ namespace UnityEngine
             }
         }
 
+        private static void Disable(MonoBehaviour behaviour)
+        {
+            StopCoroutines(behaviour);
+            if (behaviour._live)
+            {
+                behaviour._live = false;
+                Send(behaviour, "OnDisable");
+            }
+        }
+
         internal static void ActivityChanged(GameObject gameObject, bool wasActive)
         {
-            if (_building > 0 || gameObject._isAsset || gameObject.activeInHierarchy == wasActive)
+            if (_building > 0 || gameObject.activeInHierarchy == wasActive)
             {
                 return;
             }
@@ -302,35 +292,23 @@ namespace UnityEngine
             }
             if (obj is GameObject gameObject)
             {
-                if (gameObject.activeInHierarchy && !gameObject._isAsset)
+                if (gameObject.activeInHierarchy)
                 {
                     Sleep(gameObject);
                 }
                 Kill(gameObject);
                 gameObject.transform._parent?._children.Remove(gameObject.transform);
             }
-            else if (obj is Component component && !(obj is Transform))
+            else if (obj is MonoBehaviour behaviour)
             {
-                if (component is MonoBehaviour behaviour)
+                Disable(behaviour);
+                if (behaviour._awoken)
                 {
-                    StopCoroutines(behaviour);
-                    if (behaviour._live)
-                    {
-                        behaviour._live = false;
-                        Send(behaviour, "OnDisable");
-                    }
-                    if (behaviour._awoken)
-                    {
-                        Send(behaviour, "OnDestroy");
-                    }
-                    _behaviours.Remove(behaviour);
+                    Send(behaviour, "OnDestroy");
                 }
-                component._destroyed = true;
-                component.gameObject._components.Remove(component);
-            }
-            else if (!(obj is Component))
-            {
-                obj._destroyed = true;
+                _behaviours.Remove(behaviour);
+                behaviour._destroyed = true;
+                behaviour.gameObject._components.Remove(behaviour);
             }
         }
 
@@ -352,7 +330,6 @@ namespace UnityEngine
                 component._destroyed = true;
                 if (component is MonoBehaviour behaviour)
                 {
-                    StopCoroutines(behaviour);
                     _behaviours.Remove(behaviour);
                 }
             }
@@ -371,8 +348,7 @@ namespace UnityEngine
                 Debug.LogError($"Coroutine couldn't be started because the game object '{owner.name}' is inactive!");
                 return null;
             }
-            var coroutine = new Coroutine { _owner = owner };
-            coroutine._stack.Push(routine);
+            var coroutine = new Coroutine { _owner = owner, _routine = routine };
             _coroutines.Add(coroutine);
             Step(coroutine);
             return coroutine;
@@ -393,75 +369,39 @@ namespace UnityEngine
         {
             foreach (var coroutine in _coroutines.ToArray())
             {
-                if (coroutine._done || coroutine._owner._destroyed || !coroutine._owner.gameObject.activeInHierarchy)
-                {
-                    coroutine._done = true;
-                }
-                else if (coroutine._waitFor is WaitForEndOfFrame
-                    ? endOfFrame
-                    : !endOfFrame && coroutine._frame != _ticks && coroutine._waitFor switch
-                    {
-                        WaitForSeconds _ => Now + 1e-6 >= coroutine._until,
-                        Coroutine other => other._done,
-                        AsyncOperation operation => operation.isDone,
-                        _ => true
-                    })
+                if (!coroutine._done && (coroutine._endOfFrame ? endOfFrame : !endOfFrame && coroutine._frame != _ticks && Now + 1e-6 >= coroutine._until))
                 {
                     Step(coroutine);
                 }
             }
         }
 
+        // Runs the routine to its next yield: null (next frame), WaitForSeconds or WaitForEndOfFrame.
         private static void Step(Coroutine coroutine)
         {
-            while (!coroutine._done)
+            try
             {
-                var routine = coroutine._stack.Peek();
-                bool more;
-                try
-                {
-                    more = routine.MoveNext();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                    coroutine._done = true;
-                    return;
-                }
-                if (!more)
-                {
-                    coroutine._stack.Pop();
-                    coroutine._done = coroutine._stack.Count == 0;
-                    continue;
-                }
-                if (routine.Current is IEnumerator nested)
-                {
-                    coroutine._stack.Push(nested);
-                    continue;
-                }
-                coroutine._waitFor = routine.Current;
-                coroutine._frame = (int)_ticks;
-                coroutine._until = Now + (routine.Current is WaitForSeconds wait ? wait._seconds : 0);
-                return;
+                coroutine._done = !coroutine._routine.MoveNext();
             }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                coroutine._done = true;
+            }
+            var current = coroutine._routine.Current;
+            coroutine._endOfFrame = current is WaitForEndOfFrame;
+            coroutine._frame = _ticks;
+            coroutine._until = Now + (current is WaitForSeconds wait ? wait._seconds : 0);
         }
 
         #endregion
 
         #region Scenes and assets
 
-        internal static void RequestScene(string name, LoadSceneMode mode, AsyncOperation operation)
-        {
-            _sceneRequests.Enqueue((name, mode, operation));
-        }
+        internal static void RequestScene(string name, LoadSceneMode mode) => _sceneRequests.Enqueue((name, mode));
 
-        private static void LoadScene(string name, LoadSceneMode mode, AsyncOperation operation)
+        private static void LoadScene(string name, LoadSceneMode mode)
         {
-            if (!_scenes.TryGetValue(name, out var roots))
-            {
-                Debug.LogError($"Scene '{name}' couldn't be loaded because it is not registered.");
-                return;
-            }
             if (mode == LoadSceneMode.Single)
             {
                 foreach (var gameObject in _objects.ToArray())
@@ -478,7 +418,7 @@ namespace UnityEngine
                 _activeScene = scene;
             }
             var built = new List<GameObject>();
-            foreach (var type in roots)
+            foreach (var type in _scenes[name])
             {
                 built.Add(BuildPlaceholder(type, type.Name, false));
             }
@@ -486,31 +426,20 @@ namespace UnityEngine
             {
                 Wake(gameObject);
             }
-            operation.isDone = true;
             SceneManager.RaiseSceneLoaded(scene, mode);
         }
 
         internal static Object LoadAsset(string path, Type type)
         {
             var name = path.Substring(path.LastIndexOf('/') + 1);
-            if (!_assets.TryGetValue(path, out var asset) || asset == null)
+            if (!_assets.TryGetValue(path, out var asset))
             {
-                if (_prefabs.TryGetValue(path, out var prefabType) || typeof(Component).IsAssignableFrom(type))
-                {
-                    asset = BuildPlaceholder(prefabType ?? type, name, true);
-                }
-                else if (type == typeof(GameObject))
-                {
-                    asset = new GameObject(name, true);
-                }
-                else
-                {
-                    asset = (Object)Activator.CreateInstance(type, true);
-                    asset.name = name;
-                }
+                asset = _prefabs.TryGetValue(path, out var prefabType) || typeof(Component).IsAssignableFrom(type)
+                    ? BuildPlaceholder(prefabType ?? type, name, true)
+                    : (Object)Make(type, name, null);
                 _assets[path] = asset;
             }
-            return asset is GameObject prefab && type != typeof(GameObject) ? prefab.GetComponent(type) : asset;
+            return asset is GameObject prefab ? prefab.GetComponent(type) : asset;
         }
 
         #endregion
@@ -521,25 +450,44 @@ namespace UnityEngine
         {
             _building++;
             var gameObject = new GameObject(name, isAsset);
-            var component = AttachComponent(gameObject, type);
-            Fill(component, gameObject, new List<Type> { type });
+            Fill(AttachComponent(gameObject, type), gameObject);
             _building--;
             return gameObject;
         }
 
         // Gives each null serialized field what a scene file would hold.
-        private static void Fill(object target, GameObject owner, List<Type> branch)
+        private static void Fill(object target, GameObject owner)
         {
             var type = target.GetType();
-            foreach (var field in Fields(type, false))
+            foreach (var field in Fields(type))
             {
                 if (field.GetValue(target) != null || Marked(_leaveEmpty, type, field.Name))
                 {
                     continue;
                 }
-                var value = Marked(_pointAtSelf, type, field.Name)
-                    ? Self(owner, target, field.FieldType)
-                    : Make(field.FieldType, field.Name, type, field.Name, owner, branch);
+                var element = ElementType(field.FieldType);
+                object value;
+                if (Marked(_pointAtSelf, type, field.Name))
+                {
+                    value = owner.GetComponent(field.FieldType);
+                }
+                else if (element != null)
+                {
+                    int length = 0;
+                    for (var t = type; t != null && !_arrayLengths.TryGetValue((t, field.Name), out length); t = t.BaseType)
+                    {
+                    }
+                    var items = Array.CreateInstance(element, length);
+                    for (int i = 0; i < length; i++)
+                    {
+                        items.SetValue(Make(element, $"{field.Name}[{i}]", owner), i);
+                    }
+                    value = field.FieldType.IsArray ? items : Activator.CreateInstance(field.FieldType, items);
+                }
+                else
+                {
+                    value = Make(field.FieldType, field.Name, owner);
+                }
                 if (value != null)
                 {
                     field.SetValue(target, value);
@@ -547,44 +495,8 @@ namespace UnityEngine
             }
         }
 
-        private static object Self(GameObject owner, object target, Type type)
+        private static object Make(Type type, string name, GameObject owner)
         {
-            if (type == typeof(GameObject))
-            {
-                return owner;
-            }
-            return type.IsInstanceOfType(target) ? target : owner.GetComponent(type);
-        }
-
-        private static object Make(Type type, string name, Type holder, string field, GameObject owner, List<Type> branch)
-        {
-            if (type == typeof(string))
-            {
-                return "";
-            }
-            var element = type.IsArray ? type.GetElementType()
-                : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
-            if (element != null)
-            {
-                int length = 0;
-                for (var t = holder; t != null && !_arrayLengths.TryGetValue((t, field), out length); t = t.BaseType)
-                {
-                }
-                var items = type.IsArray ? (IList)Array.CreateInstance(element, length) : (IList)Activator.CreateInstance(type);
-                for (int i = 0; i < length; i++)
-                {
-                    var item = element.IsValueType ? Activator.CreateInstance(element) : Make(element, $"{field}[{i}]", holder, field, owner, branch);
-                    if (type.IsArray)
-                    {
-                        items[i] = item;
-                    }
-                    else
-                    {
-                        items.Add(item);
-                    }
-                }
-                return items;
-            }
             if (type == typeof(GameObject))
             {
                 return Child(owner, name);
@@ -593,17 +505,11 @@ namespace UnityEngine
             {
                 return Child(owner, name).transform;
             }
-            if (type.IsAbstract || branch.Contains(type))
-            {
-                return null;
-            }
             if (typeof(Component).IsAssignableFrom(type))
             {
                 var child = Child(owner, name);
                 var component = AttachComponent(child, type);
-                branch.Add(type);
-                Fill(component, child, branch);
-                branch.RemoveAt(branch.Count - 1);
+                Fill(component, child);
                 return component;
             }
             if (typeof(Object).IsAssignableFrom(type))
@@ -612,12 +518,10 @@ namespace UnityEngine
                 asset.name = name;
                 return asset;
             }
-            if (IsSerializableClass(type) && type.GetConstructor(Declared, null, Type.EmptyTypes, null) != null)
+            if (IsSerializableClass(type))
             {
                 var instance = Activator.CreateInstance(type, true);
-                branch.Add(type);
-                Fill(instance, owner, branch);
-                branch.RemoveAt(branch.Count - 1);
+                Fill(instance, owner);
                 return instance;
             }
             return null;
@@ -645,49 +549,48 @@ namespace UnityEngine
         private static bool IsSerializableClass(Type type) =>
             type.IsClass && type.IsSerializable && type.Assembly != typeof(object).Assembly && !typeof(Delegate).IsAssignableFrom(type);
 
-        // Serialized fields of a type and its bases; a stand-in's own types keep all their state.
-        private static List<FieldInfo> Fields(Type type, bool cloning)
+        // Serialized fields of a type and its bases.
+        private static List<FieldInfo> Fields(Type type)
         {
-            if (_fields.TryGetValue((type, cloning), out var fields))
+            if (_fields.TryGetValue(type, out var fields))
             {
                 return fields;
             }
             fields = new List<FieldInfo>();
-            for (var t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(Transform); t = t.BaseType)
+            for (var t = type; t != null; t = t.BaseType)
             {
                 foreach (var field in t.GetFields(Declared))
                 {
-                    bool own = cloning && t.Assembly == typeof(Object).Assembly;
-                    if (!field.IsInitOnly && !field.IsNotSerialized && IsSerializable(field.FieldType, own)
-                        && (field.IsPublic || own || field.IsDefined(typeof(SerializeField), false)))
+                    if (!field.IsInitOnly && !field.IsNotSerialized && IsSerializable(field.FieldType)
+                        && (field.IsPublic || field.IsDefined(typeof(SerializeField), false)))
                     {
                         fields.Add(field);
                     }
                 }
             }
-            _fields[(type, cloning)] = fields;
+            _fields[type] = fields;
             return fields;
         }
 
-        private static bool IsSerializable(Type type, bool own)
+        // The element type of an array or List<T> field, else null.
+        private static Type ElementType(Type type) => type.IsArray ? type.GetElementType()
+            : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
+
+        private static bool IsSerializable(Type type)
         {
-            if (type.IsArray)
+            var element = ElementType(type);
+            if (element != null)
             {
-                return IsSerializable(type.GetElementType(), own);
+                return IsSerializable(element);
             }
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                return IsSerializable(type.GetGenericArguments()[0], own);
-            }
-            return (type.IsValueType || type == typeof(string) || typeof(Object).IsAssignableFrom(type) || IsSerializableClass(type)
-                || own && type.IsClass && type.Assembly == typeof(Object).Assembly) && !typeof(Delegate).IsAssignableFrom(type);
+            return type.IsValueType || type == typeof(string) || typeof(Object).IsAssignableFrom(type) || IsSerializableClass(type);
         }
 
         #endregion
 
         #region Cloning
 
-        internal static Object Clone(Object original, Transform parent)
+        internal static Object Clone(Object original)
         {
             var source = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>();
@@ -696,17 +599,10 @@ namespace UnityEngine
             root._name = source._name + "(Clone)";
             foreach (var pair in map)
             {
-                if (pair.Key is Component && !(pair.Key is Transform))
+                foreach (var field in Fields(pair.Key.GetType()))
                 {
-                    foreach (var field in Fields(pair.Key.GetType(), true))
-                    {
-                        field.SetValue(pair.Value, Copy(field.GetValue(pair.Key), map, 0));
-                    }
+                    field.SetValue(pair.Value, Copy(field.GetValue(pair.Key), map));
                 }
-            }
-            if (parent != null)
-            {
-                root.transform.SetParent(parent, false);
             }
             _building--;
             Wake(root);
@@ -718,13 +614,11 @@ namespace UnityEngine
             var gameObject = new GameObject(source._name) { _activeSelf = source._activeSelf };
             var from = (RectTransform)source.transform;
             var to = (RectTransform)gameObject.transform;
-            to._localPosition = from._localPosition;
-            to._localScale = from._localScale;
-            to._localRotation = from._localRotation;
-            to._sizeDelta = from._sizeDelta;
-            to._pivot = from._pivot;
-            to._anchorMin = from._anchorMin;
-            to._anchorMax = from._anchorMax;
+            to.localPosition = from.localPosition;
+            to.localScale = from.localScale;
+            to.localRotation = from.localRotation;
+            to.sizeDelta = from.sizeDelta;
+            to.pivot = from.pivot;
             map[source] = gameObject;
             map[from] = to;
             foreach (var component in source._components)
@@ -741,14 +635,12 @@ namespace UnityEngine
             }
             foreach (var child in from._children)
             {
-                var clone = CloneObject(child.gameObject, map);
-                clone.transform._parent = to;
-                to._children.Add(clone.transform);
+                CloneObject(child.gameObject, map).transform.SetParent(to, false);
             }
             return gameObject;
         }
 
-        private static object Copy(object value, Dictionary<Object, Object> map, int depth)
+        private static object Copy(object value, Dictionary<Object, Object> map)
         {
             if (value is Object obj)
             {
@@ -758,33 +650,20 @@ namespace UnityEngine
             {
                 return value;
             }
-            if (depth > 10)
-            {
-                return null;
-            }
             var type = value.GetType();
             if (value is IList list)
             {
-                var items = type.IsArray ? (IList)Array.CreateInstance(type.GetElementType(), list.Count) : (IList)Activator.CreateInstance(type);
-                for (int i = 0; i < list.Count; i++)
+                var items = type.IsArray ? (IList)((Array)list).Clone() : (IList)Activator.CreateInstance(type, list);
+                for (int i = 0; i < items.Count; i++)
                 {
-                    if (type.IsArray)
-                    {
-                        items[i] = Copy(list[i], map, depth + 1);
-                    }
-                    else
-                    {
-                        items.Add(Copy(list[i], map, depth + 1));
-                    }
+                    items[i] = Copy(items[i], map);
                 }
                 return items;
             }
-            var instance = type.GetConstructor(Declared, null, Type.EmptyTypes, null) != null
-                ? Activator.CreateInstance(type, true)
-                : RuntimeHelpers.GetUninitializedObject(type);
-            foreach (var field in Fields(type, true))
+            var instance = Activator.CreateInstance(type, true);
+            foreach (var field in Fields(type))
             {
-                field.SetValue(instance, Copy(field.GetValue(value), map, depth + 1));
+                field.SetValue(instance, Copy(field.GetValue(value), map));
             }
             return instance;
         }

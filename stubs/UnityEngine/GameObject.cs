@@ -65,7 +65,7 @@ namespace UnityEngine
         {
             foreach (var component in _components)
             {
-                if (!component._destroyed && type.IsInstanceOfType(component))
+                if (type.IsInstanceOfType(component))
                 {
                     return component;
                 }
@@ -78,38 +78,12 @@ namespace UnityEngine
             var result = new List<T>();
             foreach (var component in _components)
             {
-                if (!component._destroyed && component is T found)
+                if (component is T found)
                 {
                     result.Add(found);
                 }
             }
             return result.ToArray();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            var all = GetComponentsInChildren<T>(includeInactive);
-            return all.Length > 0 ? all[0] : default;
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            var result = new List<T>();
-            Collect(this, includeInactive, result);
-            return result.ToArray();
-        }
-
-        private static void Collect<T>(GameObject gameObject, bool includeInactive, List<T> result)
-        {
-            if (!includeInactive && !gameObject.activeInHierarchy)
-            {
-                return;
-            }
-            result.AddRange(gameObject.GetComponents<T>());
-            foreach (var child in gameObject.transform._children)
-            {
-                Collect(child.gameObject, includeInactive, result);
-            }
         }
 
         public static GameObject Find(string name)

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Object base class and the serialization attributes.
+// Stand-in for the Unity engine's Object base class and the SerializeField and RequireComponent attributes.
 using System;
 
 namespace UnityEngine
@@ -29,11 +29,9 @@ namespace UnityEngine
 
         public int GetInstanceID() => _id;
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null);
+        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original);
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, parent);
-
-        public static Object Instantiate(Object original) => Engine.Clone(original, null);
+        public static Object Instantiate(Object original) => Engine.Clone(original);
 
         public static void Destroy(Object obj)
         {
@@ -42,8 +40,7 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target)
         {
-            var gameObject = target as GameObject ?? (target as Component)?.gameObject;
-            gameObject.transform.root.gameObject._dontDestroy = true;
+            ((GameObject)target)._dontDestroy = true;
         }
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
@@ -55,10 +52,6 @@ namespace UnityEngine
                 if (!gameObject.activeInHierarchy)
                 {
                     continue;
-                }
-                if (type.IsInstanceOfType(gameObject))
-                {
-                    return gameObject;
                 }
                 var component = gameObject.GetComponent(type);
                 if (component != null)
@@ -84,16 +77,12 @@ namespace UnityEngine
         public override bool Equals(object other) => other is Object obj ? this == obj : other == null && IsNull(this);
 
         public override int GetHashCode() => _id;
-
-        public override string ToString() => $"{name} ({GetType().Name})";
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute
     {
     }
 
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public sealed class RequireComponent : Attribute
     {
         public Type m_Type0;

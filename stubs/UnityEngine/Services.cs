@@ -1,7 +1,8 @@
-// Stand-in for the Unity engine's runtime services: Application, PlayerPrefs, Debug, Time, audio, camera and canvas.
+// Stand-in for the Unity engine's runtime services: Application, PlayerPrefs, Debug, audio, camera, canvas and TextAnchor.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -21,7 +22,7 @@ namespace UnityEngine
             }
         }
 
-        public static int targetFrameRate { get; set; } = -1;
+        public static int targetFrameRate { get; set; }
 
         public static void OpenURL(string url)
         {
@@ -58,17 +59,12 @@ namespace UnityEngine
 
         public static bool HasKey(string key) => Values.ContainsKey(key);
 
-        public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var value) ? int.Parse(value) : defaultValue;
+        public static int GetInt(string key) => Values.TryGetValue(key, out var value) ? int.Parse(value) : 0;
 
         public static void SetInt(string key, int value)
         {
             Values[key] = value.ToString();
-            var lines = new List<string>();
-            foreach (var pair in _values)
-            {
-                lines.Add(pair.Key + "\t" + pair.Value);
-            }
-            File.WriteAllLines(_file, lines);
+            File.WriteAllLines(_file, _values.Select(pair => pair.Key + "\t" + pair.Value));
         }
     }
 
@@ -95,13 +91,6 @@ namespace UnityEngine
         }
     }
 
-    public static class Time
-    {
-        public static float deltaTime => Engine.FrameTime;
-
-        public static float time => (float)Engine.Now;
-    }
-
     public static class AudioListener
     {
         public static float volume { get; set; } = 1f;
@@ -109,8 +98,6 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip { get; set; }
-
         public void PlayOneShot(AudioClip clip)
         {
             if (AudioListener.volume > 0) Console.WriteLine("Sound: " + clip?.name);
@@ -119,11 +106,11 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public static Camera main => Engine.MainCamera;
+        private static Camera _main;
+
+        public static Camera main => _main ??= new GameObject("Main Camera", true).AddComponent<Camera>();
 
         public Vector3 WorldToScreenPoint(Vector3 position) => position;
-
-        public Vector3 ScreenToWorldPoint(Vector3 position) => position;
     }
 
     public class Canvas : Behaviour
@@ -132,21 +119,13 @@ namespace UnityEngine
 
         public int sortingOrder { get; set; }
 
-        public float planeDistance { get; set; } = 100f;
+        public float planeDistance { get; set; }
 
         public Camera worldCamera { get; set; }
     }
 
     public enum TextAnchor
     {
-        UpperLeft,
-        UpperCenter,
-        UpperRight,
-        MiddleLeft,
-        MiddleCenter,
-        MiddleRight,
-        LowerLeft,
-        LowerCenter,
-        LowerRight
+        UpperLeft
     }
 }
