@@ -61,7 +61,7 @@ namespace FourCrush.Tests.Framework
             Assert.Equal(3, parts.Length);
             Engine.RunSeconds(0.5f);
             Assert.Equal(57.5f, parts[0].rectTransform.sizeDelta.x, 0.5f);
-            Assert.InRange(parts[0].color.a, 0.01f, 254f);
+            Assert.Equal(0.5f, parts[0].color.a, 0.05f); // half faded from opaque
             Engine.RunSeconds(0.55f);
             foreach (var part in parts)
             {

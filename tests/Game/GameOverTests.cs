@@ -58,6 +58,16 @@ namespace FourCrush.Tests.Game
         }
 
         [Fact]
+        public void ASecondGameOverLoadsTheInterstitialAgainAndShowsIt()
+        {
+            using var game = GameOver(80);
+            game.Run("wait 2.5", "click _menuButton", "wait 0.5", "click _simpleGameButton", "wait 0.1");
+            string shown = game.Run("wait 2.5");
+            Assert.Contains("Ad: shown video", shown);
+            Assert.DoesNotContain("rewardedVideo", shown);
+        }
+
+        [Fact]
         public void NewGameAfterGameOverStartsOnAnEmptyFieldAndSavesTheBest()
         {
             using var game = GameOver(80);

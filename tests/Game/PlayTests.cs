@@ -122,6 +122,10 @@ namespace FourCrush.Tests.Game
             game.Run("drag _currentShapeComponent _cells[61]", "wait 0.1");
             Assert.Equal(Session.Rows(left), game.Grid());
             Assert.Equal(score, Controller.View.Model.CurrentScore);
+            if (bomb == '+')
+            {
+                game.Run("wait 60"); // a crushed cross bomb's timer stops with it: nothing fires later
+            }
         }
 
         [Fact]
