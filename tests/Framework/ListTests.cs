@@ -79,13 +79,16 @@ namespace FourCrush.Tests.Framework
         }
 
         [Theory]
-        [InlineData(100, 190)] // rows 0 and 1 and the spacing between them
-        [InlineData(800, 50)]  // no further than the end: 850 - 800
-        public void MoveToPageScrollsPastTheRowsBeforeIt(float view, float position)
+        [InlineData(100, 200, 2)] // rows 0 and 1, each with the spacing after it: row 2 starts there
+        [InlineData(800, 50, 0)]  // no further than the end: 850 - 800, inside row 0
+        public void MoveToPageScrollsPastTheRowsBeforeIt(float view, float position, int row)
         {
             var list = MakeList(Sizes, 10, 0, view);
             list.MoveToPage(3);
             Assert.Equal(position, list.Scroll.GetComponent<ScrollRect>().content.anchoredPosition.y);
+            Assert.Equal(row, list.Scroll.PageNumber);
+            Engine.Frame();
+            Assert.Equal(row, list.CurrentPage);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using SyroLio.UI;
 using SyroLio.UI.Commands;
 using UnityEngine;
@@ -119,6 +120,38 @@ namespace FourCrush.Tests.Framework
             var lines = Output.ToString().Split('\n');
             Assert.Single(lines, line => line.StartsWith("Progress: Title: Loading..."));
             Assert.Contains(lines, line => line.StartsWith("Progress: hidden"));
+        }
+
+        private sealed class Handler : BlockerHandler
+        {
+            public bool Shown;
+            public void HandleShowBlocker(bool withLoadingMessage) => Shown = true;
+            public void HandleHideBlocker() => Shown = false;
+            public bool GetIsShowedBlocker() => Shown;
+        }
+
+        [Fact]
+        public void BlockerWorksBeforeTheManagersFirstUseAndKeepsAnAssignedHandler()
+        {
+            var manager = typeof(UIManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static);
+            manager.SetValue(null, null); // as before anything has used the manager
+            UIManager.BlockerHandler = null;
+            var events = UIManager.EventSystem = new GameObject("EventSystem").AddComponent<EventSystem>();
+            UIManager.ShowBlocker(true);
+            Assert.True(UIManager.IsShowedBlocker);
+            Assert.False(events.enabled);
+            UIManager.HideBlocker();
+            Assert.False(UIManager.IsShowedBlocker);
+            Assert.Single(Output.ToString().Split('\n'), line => line.StartsWith("Progress: Title: Loading..."));
+            manager.SetValue(null, null);
+            var handler = new Handler();
+            UIManager.BlockerHandler = handler;
+            _ = UIManager.CountOpenedPopUps; // the manager is made now
+            UIManager.ShowBlocker();
+            Assert.True(handler.Shown);
+            Assert.True(events.enabled);
+            UIManager.BlockerHandler = null;
+            UIManager.EventSystem = null;
         }
 
         [Fact]

@@ -80,6 +80,24 @@ namespace FourCrush.Tests.Game
         }
 
         [Fact]
+        public void MenuAfterGameOverSavesTheBest()
+        {
+            using var game = GameOver(80);
+            game.Run("click _menuButton", "wait 0.5");
+            Assert.Contains("\"CurrentBestScore\":80", game.Saved("global_config.json"));
+        }
+
+        [Fact]
+        public void RestartFromThePauseOpenedOnReturnFromTheBackgroundStartsANewGame()
+        {
+            using var game = PlayTests.Play("RG", "B", score: 10);
+            game.Run("wait 1.5", "pause", "click _btnRestart", "click _btnConfirm", "wait 1");
+            Assert.Equal(Session.Rows(""), game.Grid());
+            Assert.Equal(0, PlayTests.Controller.View.Model.CurrentScore);
+            Assert.Equal(10, AppController.Instance.Model.CurrentBestScore);
+        }
+
+        [Fact]
         public void StayingAfterGameOverOffersBoostersThenPlaysOnBuying()
         {
             using var game = GameOver(80);

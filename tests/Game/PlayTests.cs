@@ -140,6 +140,32 @@ namespace FourCrush.Tests.Game
         }
 
         [Fact]
+        public void CrossBombCrushedJustBeforeItsTimerEndsNoLongerAnswersIt()
+        {
+            using var game = Play("/////...RR+", "R");
+            Assert.DoesNotContain("Exception", game.Run("wait 58", "drag _currentShapeComponent _cells[61]", "wait 3"));
+            Assert.Equal(Session.Rows(""), game.Grid());
+        }
+
+        [Fact]
+        public void EachBoughtBombIsArmedInTurnAndACancelKeepsTheStock()
+        {
+            using var game = Play(string.Join("/", Enumerable.Repeat(new string('R', 11), 8)), "RG", "BB", global: "\"Coins\":22");
+            game.Run("click _bestScoreButton", "wait 0.5", "click Boost5x5/_btnPlus", "click Boost5x5/_btnPlus", "click BtnBuy", "wait 0.5");
+            foreach (var (cell, jars, left) in new[] { (24, 63, "1"), (30, 48, "+") })
+            {
+                string shown = game.Run("click _bombBoosterButton", "wait 0.1", $"drag _currentShapeComponent _cells[{cell}]", "wait 0.5", "show");
+                Assert.Equal(jars, game.Grid().Count(c => c == 'R'));
+                Assert.Contains($"_bombBoosterText: {left}\n", shown);
+            }
+            game.Run("click _bombBoosterButton", "wait 0.5");
+            Assert.True(Session.Open("BoostersShop"));
+            game.Run("click Boost5x5/_btnPlus", "click BoostDelete/_btnPlus", "click BtnBuy", "wait 0.5", "click _bombBoosterButton", "wait 0.1", "click _bombBoosterButton", "wait 0.1");
+            game.Run("click _bestScoreButton", "wait 0.5", "click Boost5x5/_btnPlus", "click BtnBuy", "wait 0.5", "click _deleteBoosterButton", "wait 0.5");
+            Assert.Contains("_bombBoosterText: 2\n", game.Run("show"));
+        }
+
+        [Fact]
         public void PowerUpsFromTheShopWhenNoneInStockThenBombRotateAndRemove()
         {
             using var game = Play("//.RRRR/..G.Y/...B/....BB", "RG", "BB", global: "\"Coins\":10");

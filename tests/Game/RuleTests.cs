@@ -61,6 +61,22 @@ namespace FourCrush.Tests.Game
             Assert.Equal(GameSettings.DEFAULT_OFFSET, shape.Offset);
         }
 
+        [Fact]
+        public void DrawnShapesKeepTheirColoursAndLeaveTheTemplatesRed()
+        {
+            var templates = Enumerable.Range(1, 4).Select(c => new ShapeCellConfig(Shape("RRRRRRRRRRRRRRRR"), GameSettings.DEFAULT_OFFSET, (byte)c)).ToList();
+            var field = new FieldController(null, null);
+            field.Initialize(templates);
+            var first = field.GenerateShapeData();
+            var colours = first.Cells.Select(c => c.ElementType).ToArray();
+            for (int i = 0; i < 20; i++)
+            {
+                field.GenerateShapeData();
+            }
+            Assert.Equal(colours, first.Cells.Select(c => c.ElementType));
+            Assert.All(templates.SelectMany(t => t.Cells), c => Assert.Equal(ElementType.RED, c.ElementType));
+        }
+
         [Theory]
         [InlineData("square", 0, 0, 8)] // a 5x5 square cut by two edges, less the bomb's own cell
         [InlineData("square", 10, 5, 14)]

@@ -33,7 +33,7 @@ namespace SyroLio.UI
     /// <summary>
     /// Static facade over shared UI state: a stack of live controllers, a stack of argument arrays
     /// handed to new controllers, and the list of open pop-ups. Blocker calls go through
-    /// BlockerHandler.
+    /// BlockerHandler, or the manager itself while no handler is assigned.
     /// </summary>
     public sealed class UIManager : BlockerHandler
     {
@@ -43,9 +43,10 @@ namespace SyroLio.UI
 
         private UIManager()
         {
-            // Runs on first access to Instance. A handler assigned to BlockerHandler afterwards
-            // replaces this one for ShowBlocker, HideBlocker and IsShowedBlocker.
-            BlockerHandler = this;
+            // Runs on first access to Instance. A handler assigned to BlockerHandler before is
+            // kept, and one assigned afterwards replaces this one for ShowBlocker, HideBlocker and
+            // IsShowedBlocker.
+            BlockerHandler = BlockerHandler ?? this;
         }
 
         internal static UIManager Instance
@@ -397,17 +398,17 @@ namespace SyroLio.UI
         /// </summary>
         public static void ShowBlocker(bool withLoadingMessage = false)
         {
-            BlockerHandler.HandleShowBlocker(withLoadingMessage);
+            (BlockerHandler ?? Instance).HandleShowBlocker(withLoadingMessage);
         }
 
         public static void HideBlocker()
         {
-            BlockerHandler.HandleHideBlocker();
+            (BlockerHandler ?? Instance).HandleHideBlocker();
         }
 
         public static bool IsShowedBlocker
         {
-            get { return BlockerHandler.GetIsShowedBlocker(); }
+            get { return (BlockerHandler ?? Instance).GetIsShowedBlocker(); }
         }
 
         public static void ShowWarningDialog(string message, Action<Commands.PromptDialogCommand> onPromtDialogClose)

@@ -93,11 +93,7 @@ namespace FourCrush.Scenes.Game
             }
 
             int index = UnityEngine.Random.Range(0, configs.Count);
-            ShapeCellConfig shape = new ShapeCellConfig
-            {
-                Cells = configs[index].Cells,
-                Offset = configs[index].Offset,
-            };
+            ShapeCellConfig shape = new ShapeCellConfig(configs[index]);
 
             for (int i = 0; i < shape.Cells.Length; i++)
             {
@@ -257,6 +253,10 @@ namespace FourCrush.Scenes.Game
         private void OnJarActionStarted(PoolElement element)
         {
             element.ActionStarted -= OnJarActionStarted;
+            if (element is CrossBombElement crossBomb)
+            {
+                crossBomb.TimerFinished -= OnCrossBombTimerFinished;
+            }
             if (!_model.BoosterMap.ContainsKey(element))
             {
                 return;

@@ -87,7 +87,7 @@ namespace FourCrush.Scenes.Game
             pausePopup.ChangeState += OnChangeState;
         }
 
-        private void OnChangeState()
+        public void OnChangeState()
         {
             if (AppController.Instance.Model.CurrentBestScore < View.Model.CurrentScore)
             {

@@ -260,10 +260,11 @@ namespace SyroLio.UI.Controls
             float scrollPos = ScrollPosition;
             PageNumber = 0;
             // Subtracts each row plus spacing until the position is used up, which leaves
-            // PageNumber one past the row holding it. Sizes 100, spacing 10, position 150 give 40,
-            // then -70, so PageNumber is 2 and becomes 1 below. A position at or under 0 gives -1,
-            // which the clamp raises to 0.
-            while (scrollPos > 0 && PageNumber < _pageSizes.Count)
+            // PageNumber one past the row holding it; a row's start counts as that row. Sizes 100,
+            // spacing 10, position 150 give 40, then -70, so PageNumber is 2 and becomes 1 below;
+            // position 110 gives 0, then -110, so row 1 too. A position under 0 gives -1, which
+            // the clamp raises to 0.
+            while (scrollPos >= 0 && PageNumber < _pageSizes.Count)
             {
                 scrollPos -= _pageSizes[PageNumber++] + VerticalLayoutGroup.spacing;
             }
@@ -304,18 +305,16 @@ namespace SyroLio.UI.Controls
         internal void MoveToPage(int pageNumber)
         {
             // The argument is one-based: page 1 is row 0.
-            PageNumber = Mathf.Clamp(pageNumber-1, 0, TotalPages - 1);
+            // PageNumber is left to UpdatePageNumber below, so Changed fires for the new row.
+            int page = Mathf.Clamp(pageNumber-1, 0, TotalPages - 1);
             int multiplier = Area.vertical ? 1 : -1;
             int offset = 0;
-            for (int i = 0; i < PageNumber; i++)
+            for (int i = 0; i < page; i++)
             {
+                // Each row before the target adds its size and the spacing after it, as the rows
+                // are laid out. Sizes 100,80 with spacing 10 to page 3 give 200.
                 offset += _pageSizes[i] * multiplier;
-                // Spacing is added only between the rows before the target. Sizes 100,80 with
-                // spacing 10 to page 3 give 190.
-                if (i != PageNumber - 1 )
-                {
-                    offset += (int) VerticalLayoutGroup.spacing*multiplier;
-                }
+                offset += (int) VerticalLayoutGroup.spacing*multiplier;
             }
 
             float viewSize = GetComponent<RectTransform>().GetSize().y;

@@ -70,7 +70,7 @@ namespace FourCrush.Scenes.Game.PowerUps {
                 Terminate(powerUpType);
                 _powerUpModel.PowerUpType = powerUpType;
                 PowerUpExecute<BoosterBombCommand>((StateCommand) => {
-                    _powerUpModel.BombsCount--;
+                    _powerUpModel.PowerUpType = PowerUpType.NONE;
                     onExecuted.SafeInvoke(StateCommand);
                 });
 
@@ -118,7 +118,7 @@ namespace FourCrush.Scenes.Game.PowerUps {
                 _sceneController.FieldController.Model.CurrentShapeCells = _powerUpModel.CachedShape;
                 _powerUpModel.CachedShape = null;
             }
-            if(_powerUpModel.BombsCount > 0) {
+            if(_powerUpModel.PowerUpType == PowerUpType.BOMB && _powerUpModel.BombsCount > 0) {
                 MonoSingleton<AppController>.Instance.Model.Bombs = _powerUpModel.BombsCount;
             }
 

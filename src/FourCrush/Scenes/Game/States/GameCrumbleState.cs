@@ -111,7 +111,7 @@ public class GameCrumbleState : GameState {
 
 	private void OnApplicationPause(bool isPause) {
 		if(!isPause && !MonoSingleton<AppController>.Instance.Model.IsPaused) {
-			MonoSingleton<PopUpManager>.Instance.OpenPopUp<PausePopUpController>(Controller);
+			MonoSingleton<PopUpManager>.Instance.OpenPopUp<PausePopUpController>(Controller).ChangeState += Controller.OnChangeState;
 		}
 	}
 }

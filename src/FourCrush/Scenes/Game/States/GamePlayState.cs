@@ -158,7 +158,7 @@ namespace FourCrush.Scenes.Game.States
             {
                 Controller.FieldController.SubstractCellsFromField();
                 Controller.View.FieldComponent.CurrentShapeComponent.OnEndDrag(null);
-                PopUpManager.Instance.OpenPopUp<PausePopUpController>(Controller);
+                PopUpManager.Instance.OpenPopUp<PausePopUpController>(Controller).ChangeState += Controller.OnChangeState;
             }
         }
     }

@@ -79,6 +79,7 @@ namespace FourCrush.UI.Game.Popups
         private void OnMenuButtonClicked()
         {
             AbstractSoundManager<SoundManager, SoundEffect, MusicTheme>.Instance.PlayEffect(SoundEffect.Button);
+            new GlobalConfig(String.Empty) { Model = MonoSingleton<AppController>.Instance.Model }.Save();
             LoadScene<LobbySceneController>();
             Close();
         }
