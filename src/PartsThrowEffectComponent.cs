@@ -20,7 +20,7 @@ public class PartsThrowEffectComponent : EffectComponent
             _partsImages[i].rectTransform.sizeDelta = new Vector2(70, 70);
             _partsImages[i].color = new Color(_partsImages[i].color.r, _partsImages[i].color.g, _partsImages[i].color.b, 1);
 
-            float randomSize = (float)(new System.Random().NextDouble() * .5 + .5) * 70;
+            float randomSize = Random.Range(.5f, 1f) * 70;
             Vector2 endPos = new Vector2(randomSize, randomSize);
             float angle = -(float)i / _partsImages.Count * 2f * Mathf.PI - Mathf.PI / _partsImages.Count;
             endPos.x *= (float)Math.Sin(angle);

@@ -9,11 +9,17 @@ public class RotateIndicatorComponent : MGComponent
     [SerializeField] private Image arrowsImage;
 
     private Tweener _tweener;
+    private Coroutine _rotateCoroutine;
 
     private void OnEnable()
     {
         _tweener.Pause();
-        CoroutineRunner.EverySeconds(int.MaxValue, 2, Rotate, null);
+        _rotateCoroutine = CoroutineRunner.EverySeconds(int.MaxValue, 2, Rotate, null);
+    }
+
+    private void OnDisable()
+    {
+        StopCoroutine(_rotateCoroutine);
     }
 
     private void Rotate(float time)

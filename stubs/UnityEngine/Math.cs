@@ -122,5 +122,8 @@ namespace UnityEngine
 
         // max excluded
         public static int Range(int min, int max) => max <= min ? min : _random.Next(min, max);
+
+        // float: from min to max
+        public static float Range(float min, float max) => min + (float)_random.NextDouble() * (max - min);
     }
 }

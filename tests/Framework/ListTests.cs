@@ -25,7 +25,8 @@ namespace FourCrush.Tests.Framework
                 row.gameObject.AddComponent<LayoutElement>();
             }
             row.name = "row" + index;
-            row.GetComponent<LayoutElement>().preferredHeight = Sizes[index];
+            var layout = row.GetComponent<LayoutElement>();
+            layout.preferredHeight = layout.preferredWidth = Sizes[index];
             return row;
         }
     }
@@ -79,13 +80,16 @@ namespace FourCrush.Tests.Framework
         }
 
         [Theory]
-        [InlineData(100, 200, 2)] // rows 0 and 1, each with the spacing after it: row 2 starts there
-        [InlineData(800, 50, 0)]  // no further than the end: 850 - 800, inside row 0
-        public void MoveToPageScrollsPastTheRowsBeforeIt(float view, float position, int row)
+        [InlineData(100, 200, 2, true)] // rows 0 and 1, each with the spacing after it: row 2 starts there
+        [InlineData(800, 50, 0, true)]  // no further than the end: 850 - 800, inside row 0
+        [InlineData(100, -200, 2, false)] // a horizontal content moves left
+        public void MoveToPageScrollsPastTheRowsBeforeIt(float view, float position, int row, bool vertical)
         {
             var list = MakeList(Sizes, 10, 0, view);
+            var content = list.Scroll.GetComponent<ScrollRect>().content;
+            list.Scroll.GetComponent<ScrollRect>().vertical = vertical;
             list.MoveToPage(3);
-            Assert.Equal(position, list.Scroll.GetComponent<ScrollRect>().content.anchoredPosition.y);
+            Assert.Equal(position, vertical ? content.anchoredPosition.y : content.anchoredPosition.x);
             Assert.Equal(row, list.Scroll.PageNumber);
             Engine.Frame();
             Assert.Equal(row, list.CurrentPage);

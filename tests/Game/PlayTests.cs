@@ -183,6 +183,11 @@ namespace FourCrush.Tests.Game
             Assert.Equal("....\n....\nG...\nR...", game.Grid("current"));
             game.Run("drag _currentShapeComponent _cells[0]", "wait 0.1");
             Assert.Equal(Session.Rows("//GR/R"), game.Grid());
+            // the hidden rotate indicator's arrows stand still
+            var arrows = Engine.GameObjects.Last(g => g.name == "arrowsImage").transform;
+            arrows.rotation = Quaternion.identity;
+            game.Run("wait 4");
+            Assert.Equal(0, arrows.rotation.eulerAngles.z);
             string next = game.Grid("next");
             shown = game.Run("click _deleteBoosterButton", "wait 0.1", "show");
             Assert.Equal(Regex.Replace(next, "[RGBY]", "x"), Regex.Replace(game.Grid("current"), "[RGBY]", "x"));

@@ -53,6 +53,7 @@ namespace FourCrush.Scenes.Game
             _view.CoinsComponent.CoinsButton.onClick.RemoveListener(OnCoinsButtonClicked);
             _view.BestScoreComponent.BestScoreButton.onClick.RemoveListener(OnPowerUpButtonClicked);
             _view.PauseButton.onClick.RemoveListener(OnPauseButtonClicked);
+            _view.Model.ReleaseResources();
         }
 
         public void Next(StateCommand previousState) { }

@@ -61,6 +61,7 @@ namespace FourCrush.Scenes.Lobby
             _view.NightButton.onClick.RemoveListener(OnNightButtonClicked);
             _view.RateUsButton.onClick.RemoveListener(OnRateUsButtonClicked);
             _view.CoinsComponent.CoinsButton.onClick.RemoveListener(OnCoinsButtonClicked);
+            _view.Model.ReleaseResources();
 
             base.OnReleaseResources();
         }

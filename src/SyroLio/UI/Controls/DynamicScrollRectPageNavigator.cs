@@ -257,7 +257,8 @@ namespace SyroLio.UI.Controls
         private void UpdatePageNumber()
         {
             int previousPageNumber = PageNumber;
-            float scrollPos = ScrollPosition;
+            // A horizontal content moves left as it scrolls forward, so its position is negated.
+            float scrollPos = Area.vertical ? ScrollPosition : -ScrollPosition;
             PageNumber = 0;
             // Subtracts each row plus spacing until the position is used up, which leaves
             // PageNumber one past the row holding it; a row's start counts as that row. Sizes 100,
@@ -317,10 +318,10 @@ namespace SyroLio.UI.Controls
                 offset += (int) VerticalLayoutGroup.spacing*multiplier;
             }
 
-            float viewSize = GetComponent<RectTransform>().GetSize().y;
-            // Capped so the view does not pass the end of the content. The view length is always
-            // the height of this RectTransform.
-            ScrollPosition = Math.Min(offset, Mathf.RoundToInt(TotalPageSize - viewSize));
+            Vector2 size = GetComponent<RectTransform>().GetSize();
+            float viewSize = Area.vertical ? size.y : size.x;
+            // Capped so the view does not pass the end of the content, on the scroll axis.
+            ScrollPosition = multiplier * Math.Min(offset * multiplier, Mathf.RoundToInt(TotalPageSize - viewSize));
 
             UpdatePageNumber();
         }

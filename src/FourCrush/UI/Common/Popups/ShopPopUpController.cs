@@ -96,7 +96,7 @@ namespace FourCrush.UI.Common.Popups
 			    };
 		    };
 
-		    base.Close();
+		    Close();
 	    }
 
 	    private void OnVideoButtonClicked()

@@ -106,7 +106,6 @@ namespace FourCrush.UI.Game.Popups
             globalConfigModel.Save();
 
             ModelUpdate.SafeInvoke();
-            BoosterClose.SafeInvoke();
             
             View.Model.SetChanged();
             
