@@ -4,7 +4,7 @@ using FourCrush.Scenes.Game.Domain;
 using FourCrush.Scenes.Game.Pool;
 using FourCrush.Scenes.Game.States;
 using FourCrush.Scenes.Game.Utils;
-using LinqTools;
+using System.Linq;
 using SyroLio.Core;
 using UnityEngine;
 

@@ -1,5 +1,5 @@
 using FourCrush.App;
-using LinqTools;
+using System.Linq;
 using SyroLio.Core;
 
 namespace FourCrush.Scenes.Game.Commands

@@ -3,7 +3,7 @@ using FourCrush.App;
 using FourCrush.Scenes.Game.Commands;
 using FourCrush.Scenes.Game.Config;
 using FourCrush.UI.Game.Popups;
-using LinqTools;
+using System.Linq;
 using SyroLio.Configs;
 using SyroLio.Core;
 using SyroLio.Data.Serialization;
