@@ -72,7 +72,7 @@ namespace FourCrush.App
 
             var config = new GlobalConfig(string.Empty)
             {
-                Model = MonoSingleton<AppController>.Instance.Model
+                Model = Instance.Model
             };
 
             config.Save();

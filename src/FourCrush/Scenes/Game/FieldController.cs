@@ -116,7 +116,7 @@ namespace FourCrush.Scenes.Game
             }
             var _flyScore = _poolManager.Spawn<FlyScoreComponent>(CellType.SCORE_TEXT, ElementType.NONE, cells.Last().transform);
             _flyScore.Initialize(cells.Count);
-            AbstractSoundManager<SoundManager, SoundEffect, MusicTheme>.Instance.PlayEffect(SoundEffect.Destroy);
+            SoundManager.Instance.PlayEffect(SoundEffect.Destroy);
             return cells.Count;
         }
 
@@ -147,7 +147,7 @@ namespace FourCrush.Scenes.Game
                 _flyScore.Initialize(currentSetScore);
                 score += currentSetScore;
             }
-            AbstractSoundManager<SoundManager, SoundEffect, MusicTheme>.Instance.PlayEffect(SoundEffect.Destroy);
+            SoundManager.Instance.PlayEffect(SoundEffect.Destroy);
             return score;
         }
 

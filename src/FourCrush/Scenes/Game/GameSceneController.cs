@@ -61,20 +61,20 @@ namespace FourCrush.Scenes.Game
 
         private void OnCoinsButtonClicked()
         {
-            AbstractSoundManager<SoundManager, SoundEffect, MusicTheme>.Instance.PlayEffect(SoundEffect.Button);
-            var popup = MonoSingleton<PopUpManager>.Instance.OpenPopUp<ShopPopUpController>(true);
+            SoundManager.Instance.PlayEffect(SoundEffect.Button);
+            var popup = PopUpManager.Instance.OpenPopUp<ShopPopUpController>(true);
             popup.ModelUpdated += () => _view.Model.SetChanged();
         }
 
         private void OnPowerUpButtonClicked()
         {
-            AbstractSoundManager<SoundManager, SoundEffect, MusicTheme>.Instance.PlayEffect(SoundEffect.Button);
-            MonoSingleton<PopUpManager>.Instance.OpenPopUp<BoostersShopPopUpController>();
+            SoundManager.Instance.PlayEffect(SoundEffect.Button);
+            PopUpManager.Instance.OpenPopUp<BoostersShopPopUpController>();
         }
 
         private void OnPauseButtonClicked()
         {
-            AbstractSoundManager<SoundManager, SoundEffect, MusicTheme>.Instance.PlayEffect(SoundEffect.Button);
+            SoundManager.Instance.PlayEffect(SoundEffect.Button);
             if (AppController.Instance.Model.CurrentBestScore < View.Model.CurrentScore)
             {
                 AppController.Instance.Model.CurrentBestScore = View.Model.CurrentScore;
@@ -84,7 +84,7 @@ namespace FourCrush.Scenes.Game
             saver.Model = AppController.Instance.Model;
             saver.Save();
             
-            PausePopUpController pausePopup = MonoSingleton<PopUpManager>.Instance.OpenPopUp<PausePopUpController>(this);
+            PausePopUpController pausePopup = PopUpManager.Instance.OpenPopUp<PausePopUpController>(this);
             pausePopup.ChangeState += OnChangeState;
         }
 

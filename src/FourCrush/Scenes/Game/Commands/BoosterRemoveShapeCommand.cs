@@ -17,7 +17,7 @@ namespace FourCrush.Scenes.Game.Commands
             controller.FieldController.Model.NextShapeCells = controller.FieldController.GenerateShapeData();
             controller.View.FieldComponent.CurrentShapeComponent.InitializeCells(controller.FieldController.Model.CurrentShapeCells, controller.FieldController.Pool);
             
-            MonoSingleton<AppController>.Instance.Model.Removes--;
+            AppController.Instance.Model.Removes--;
 
             Finish();
         }

@@ -32,7 +32,7 @@ namespace FourCrush.Scenes.Game.PowerUps {
             onDragShape.Invoke(false);
             CommandCall(powerUpType, onExecuted, onDragShape);
 
-            MonoSingleton<AppController>.Instance.Model.SetChanged();
+            AppController.Instance.Model.SetChanged();
             _sceneController.View.Model.SetChanged();
         }
 
@@ -60,11 +60,11 @@ namespace FourCrush.Scenes.Game.PowerUps {
                 }
             }
             else {
-                if(OpenBoosterShop(MonoSingleton<AppController>.Instance.Model.Bombs, onDragShape)) {
+                if(OpenBoosterShop(AppController.Instance.Model.Bombs, onDragShape)) {
                     return;
                 }
 
-                _powerUpModel.BombsCount = MonoSingleton<AppController>.Instance.Model.Bombs;
+                _powerUpModel.BombsCount = AppController.Instance.Model.Bombs;
                 Debug.Log("Cached value: " + _powerUpModel.BombsCount);
 
                 Terminate(powerUpType);
@@ -74,13 +74,13 @@ namespace FourCrush.Scenes.Game.PowerUps {
                     onExecuted.SafeInvoke(StateCommand);
                 });
 
-                MonoSingleton<AppController>.Instance.Model.Bombs--;
+                AppController.Instance.Model.Bombs--;
             }
         }
 
         public void Rotate(PowerUpType powerUpType, Action<StateCommand> onExecuted, Action<bool> onDragShape) {
             if(_powerUpModel.PowerUpType != PowerUpType.ROTATE) {
-                if(OpenBoosterShop(MonoSingleton<AppController>.Instance.Model.Rotates, onDragShape)) {
+                if(OpenBoosterShop(AppController.Instance.Model.Rotates, onDragShape)) {
                     return;
                 }
 
@@ -99,7 +99,7 @@ namespace FourCrush.Scenes.Game.PowerUps {
         }
 
         public void Remove(PowerUpType powerUpType, Action<StateCommand> onExecuted, Action<bool> onDragShape) {
-            if(OpenBoosterShop(MonoSingleton<AppController>.Instance.Model.Removes, onDragShape)) {
+            if(OpenBoosterShop(AppController.Instance.Model.Removes, onDragShape)) {
                 return;
             }
 
@@ -119,7 +119,7 @@ namespace FourCrush.Scenes.Game.PowerUps {
                 _powerUpModel.CachedShape = null;
             }
             if(_powerUpModel.PowerUpType == PowerUpType.BOMB && _powerUpModel.BombsCount > 0) {
-                MonoSingleton<AppController>.Instance.Model.Bombs = _powerUpModel.BombsCount;
+                AppController.Instance.Model.Bombs = _powerUpModel.BombsCount;
             }
 
             _powerUpModel.PowerUpType = PowerUpType.NONE;
@@ -134,7 +134,7 @@ namespace FourCrush.Scenes.Game.PowerUps {
 
         private void OnShapeDragEnded(RectTransform rect) {
             if(_powerUpModel.PowerUpType == PowerUpType.ROTATE && _sceneController.FieldController.Model.SelectedCellMap.Any()) {
-                MonoSingleton<AppController>.Instance.Model.Rotates--;
+                AppController.Instance.Model.Rotates--;
                 _powerUpModel.PowerUpType = PowerUpType.NONE;
                 Terminate();
             }
@@ -142,13 +142,13 @@ namespace FourCrush.Scenes.Game.PowerUps {
 
         public void Reset() {
             var config = SyroLio.Configs.Config<PoweUpConfig, JsonSerializationPolicy>.LoadFromResources(PoweUpConfig.FileName);
-            _sceneController.View.Model.Coins += config.Boost5x5.Price * MonoSingleton<AppController>.Instance.Model.Bombs;
-            _sceneController.View.Model.Coins += config.BoostRotate.Price * MonoSingleton<AppController>.Instance.Model.Rotates;
-            _sceneController.View.Model.Coins += config.BoostRemove.Price * MonoSingleton<AppController>.Instance.Model.Removes;
+            _sceneController.View.Model.Coins += config.Boost5x5.Price * AppController.Instance.Model.Bombs;
+            _sceneController.View.Model.Coins += config.BoostRotate.Price * AppController.Instance.Model.Rotates;
+            _sceneController.View.Model.Coins += config.BoostRemove.Price * AppController.Instance.Model.Removes;
 
-            MonoSingleton<AppController>.Instance.Model.Bombs = 0;
-            MonoSingleton<AppController>.Instance.Model.Rotates = 0;
-            MonoSingleton<AppController>.Instance.Model.Removes = 0;
+            AppController.Instance.Model.Bombs = 0;
+            AppController.Instance.Model.Rotates = 0;
+            AppController.Instance.Model.Removes = 0;
 
             _sceneController.View.RotatePowerUpComponent.RotateSetActive(false);
         }
@@ -158,7 +158,7 @@ namespace FourCrush.Scenes.Game.PowerUps {
                 if(!_powerUpModel.CurrentCommand) {
                     onDragShape.SafeInvoke(true);
                 }
-                var popUpController = MonoSingleton<PopUpManager>.Instance.OpenPopUp<BoostersShopPopUpController>();
+                var popUpController = PopUpManager.Instance.OpenPopUp<BoostersShopPopUpController>();
                 popUpController.Closed += (popUp) => {
                     _sceneController.View.Model.SetChanged();
                 };

@@ -110,8 +110,8 @@ public class GameCrumbleState : GameState {
 	}
 
 	private void OnApplicationPause(bool isPause) {
-		if(!isPause && !MonoSingleton<AppController>.Instance.Model.IsPaused) {
-			MonoSingleton<PopUpManager>.Instance.OpenPopUp<PausePopUpController>(Controller).ChangeState += Controller.OnChangeState;
+		if(!isPause && !AppController.Instance.Model.IsPaused) {
+			PopUpManager.Instance.OpenPopUp<PausePopUpController>(Controller).ChangeState += Controller.OnChangeState;
 		}
 	}
 }

@@ -31,7 +31,7 @@ namespace FourCrush.UI.Common.Popups
 
 		    _isShowBoosterShop = (bool)args[0];
 		    
-		    View.Model = MonoSingleton<AppController>.Instance.Model;
+		    View.Model = AppController.Instance.Model;
 		    View.CoinsTxt.text = View.Model.Coins.ToString();
 
 		    if (_isShowBoosterShop)
@@ -44,8 +44,8 @@ namespace FourCrush.UI.Common.Popups
 		    View.BtnBuy70.onClick.AddListener(OnBuy70ButtonClicked);
 		    View.BtnBuy150.onClick.AddListener(OnBuy150ButtonClicked);
 
-		    MonoSingleton<IAPService>.Instance.PurchaseSuccessed += OnPurchaseSuccessed;
-		    MonoSingleton<IAPService>.Instance.PurchaseFailed += OnPurchaseFailed;
+		    IAPService.Instance.PurchaseSuccessed += OnPurchaseSuccessed;
+		    IAPService.Instance.PurchaseFailed += OnPurchaseFailed;
 
 		    _products.Add(new StoreProduct
 		    {
@@ -59,7 +59,7 @@ namespace FourCrush.UI.Common.Popups
 			    Type = ProductType.CONSUMABLE
 		    }, 150);
 
-		    MonoSingleton<IAPService>.Instance.Initialize(_products.Keys.ToList());
+		    IAPService.Instance.Initialize(_products.Keys.ToList());
 
 		    TimeUpdate = CoroutineRunner.EverySeconds(float.MaxValue, 1f, TimerUpdate);
 
@@ -79,8 +79,8 @@ namespace FourCrush.UI.Common.Popups
 			View.BtnBuy70.onClick.RemoveListener(OnBuy70ButtonClicked);
 			View.BtnBuy150.onClick.RemoveListener(OnBuy150ButtonClicked);
 			
-			MonoSingleton<IAPService>.Instance.PurchaseSuccessed -= OnPurchaseSuccessed;
-			MonoSingleton<IAPService>.Instance.PurchaseFailed -= OnPurchaseFailed;
+			IAPService.Instance.PurchaseSuccessed -= OnPurchaseSuccessed;
+			IAPService.Instance.PurchaseFailed -= OnPurchaseFailed;
 		}
 
 
@@ -88,7 +88,7 @@ namespace FourCrush.UI.Common.Popups
 	    {
 		    AfterCloseEvent += () =>
 		    {
-			    var popup = MonoSingleton<PopUpManager>.Instance.OpenPopUp<BoostersShopPopUpController>();
+			    var popup = PopUpManager.Instance.OpenPopUp<BoostersShopPopUpController>();
 
 			    popup.Closed += x =>
 			    {
@@ -101,21 +101,21 @@ namespace FourCrush.UI.Common.Popups
 
 	    private void OnVideoButtonClicked()
 	    {
-		    AbstractSoundManager<SoundManager, SoundEffect, MusicTheme>.Instance.PlayEffect(SoundEffect.Button);
-		    var popup = MonoSingleton<PopUpManager>.Instance.OpenPopUp<LoadingRewardedAdsPopUpController>();
+		    SoundManager.Instance.PlayEffect(SoundEffect.Button);
+		    var popup = PopUpManager.Instance.OpenPopUp<LoadingRewardedAdsPopUpController>();
 		    popup.AdRewarded += OnAdRewardedFinished;
 	    }
 	    
 	    private void OnBuy70ButtonClicked()
 	    {
-		    AbstractSoundManager<SoundManager, SoundEffect, MusicTheme>.Instance.PlayEffect(SoundEffect.Button);
-		    MonoSingleton<IAPService>.Instance.Purchase("com.ralvevan.fourcrush.inapp.coinspack0");
+		    SoundManager.Instance.PlayEffect(SoundEffect.Button);
+		    IAPService.Instance.Purchase("com.ralvevan.fourcrush.inapp.coinspack0");
 	    }
 	    
 	    private void OnBuy150ButtonClicked()
 	    {
-		    AbstractSoundManager<SoundManager, SoundEffect, MusicTheme>.Instance.PlayEffect(SoundEffect.Button);
-		    MonoSingleton<IAPService>.Instance.Purchase("com.ralvevan.fourcrush.inapp.coinspack1");
+		    SoundManager.Instance.PlayEffect(SoundEffect.Button);
+		    IAPService.Instance.Purchase("com.ralvevan.fourcrush.inapp.coinspack1");
 	    }
 
 	    private void OnPurchaseFailed()
@@ -128,7 +128,7 @@ namespace FourCrush.UI.Common.Popups
 
 		    var globalConfigModel = new GlobalConfig(String.Empty)
 		    {
-			    Model = MonoSingleton<AppController>.Instance.Model
+			    Model = AppController.Instance.Model
 		    };
 		    
 		    globalConfigModel.Save();
@@ -138,17 +138,17 @@ namespace FourCrush.UI.Common.Popups
 	    
 	    private void OnAdRewardedFinished()
 	    {
-		    MonoSingleton<AppController>.Instance.Model.Coins++;
-		    MonoSingleton<AppController>.Instance.Model.LastFreeAdsShowTime = DateTime.Now.Ticks;
+		    AppController.Instance.Model.Coins++;
+		    AppController.Instance.Model.LastFreeAdsShowTime = DateTime.Now.Ticks;
 
 		    var globalConfigModel = new GlobalConfig(String.Empty)
 		    {
-			    Model = MonoSingleton<AppController>.Instance.Model
+			    Model = AppController.Instance.Model
 		    };
 		    
 		    globalConfigModel.Save();
 		    
-		    MonoSingleton<AppController>.Instance.Model.SetChanged();
+		    AppController.Instance.Model.SetChanged();
 
 		    ModelUpdated.SafeInvoke();
 	    }

@@ -21,7 +21,7 @@ namespace FourCrush.UI.Common.Popups
 	        base.OnModelChanged(model);
 			CoinsTxt.text = model.Coins.ToString();
 			
-			var oldTime = new DateTime(MonoSingleton<AppController>.Instance.Model.LastFreeAdsShowTime);
+			var oldTime = new DateTime(AppController.Instance.Model.LastFreeAdsShowTime);
 			var span = new TimeSpan(0, 0, GameSettings.FREE_ADS_DELEY, 0) - (DateTime.Now.Subtract(oldTime));
 
 			if (span.Ticks > 0)

@@ -48,7 +48,7 @@ namespace FourCrush.UI.Game.Popups
 
         public void OnBuy()
         {
-            AbstractSoundManager<SoundManager, SoundEffect, MusicTheme>.Instance.PlayEffect(SoundEffect.Button);
+            SoundManager.Instance.PlayEffect(SoundEffect.Button);
             
             PriceChanged?.Invoke(-_price * Count);
             Count = 0;
@@ -57,7 +57,7 @@ namespace FourCrush.UI.Game.Popups
 
         private void OnPlusButtonClicked()
         {
-            AbstractSoundManager<SoundManager, SoundEffect, MusicTheme>.Instance.PlayEffect(SoundEffect.Button);
+            SoundManager.Instance.PlayEffect(SoundEffect.Button);
             
             if (Count >= 9)
             {
@@ -72,7 +72,7 @@ namespace FourCrush.UI.Game.Popups
 
         private void OnMinusButtonClicked()
         {
-            AbstractSoundManager<SoundManager, SoundEffect, MusicTheme>.Instance.PlayEffect(SoundEffect.Button);
+            SoundManager.Instance.PlayEffect(SoundEffect.Button);
             
             if (Count <= 0)
             {

@@ -31,7 +31,7 @@ namespace FourCrush.UI.Game.Popups
         {
             OnStart(args);
             
-            View.Model = MonoSingleton<AppController>.Instance.Model;
+            View.Model = AppController.Instance.Model;
 
             var boostersConfig = Config<PoweUpConfig, JsonSerializationPolicy>.LoadFromResources(PoweUpConfig.FileName);
             View.CoinsComponent.CoinsText.text = View.Model.Coins.ToString();
@@ -72,7 +72,7 @@ namespace FourCrush.UI.Game.Popups
         {
             AfterCloseEvent += () =>
             {
-                var popup = MonoSingleton<PopUpManager>.Instance.OpenPopUp<ShopPopUpController>(false);
+                var popup = PopUpManager.Instance.OpenPopUp<ShopPopUpController>(false);
                 
                 popup.ModelUpdated += () =>
                 {
@@ -91,16 +91,16 @@ namespace FourCrush.UI.Game.Popups
             }
 
             View.Model.Coins -= _totalPrice;
-            MonoSingleton<AppController>.Instance.Model.Bombs += View.Boost5x5.Count;
+            AppController.Instance.Model.Bombs += View.Boost5x5.Count;
             View.Boost5x5.OnBuy();
-            MonoSingleton<AppController>.Instance.Model.Rotates += View.BoostRotate.Count;
+            AppController.Instance.Model.Rotates += View.BoostRotate.Count;
             View.BoostRotate.OnBuy();
-            MonoSingleton<AppController>.Instance.Model.Removes += View.BoostDelete.Count;
+            AppController.Instance.Model.Removes += View.BoostDelete.Count;
             View.BoostDelete.OnBuy();
             
             var globalConfigModel = new GlobalConfig(String.Empty)
             {
-                Model = MonoSingleton<AppController>.Instance.Model
+                Model = AppController.Instance.Model
             };
             
             globalConfigModel.Save();
@@ -114,8 +114,8 @@ namespace FourCrush.UI.Game.Popups
         
         private void OnVideoButtonClicked()
         {
-            AbstractSoundManager<SoundManager, SoundEffect, MusicTheme>.Instance.PlayEffect(SoundEffect.Button);
-            var popup = MonoSingleton<PopUpManager>.Instance.OpenPopUp<LoadingRewardedAdsPopUpController>();
+            SoundManager.Instance.PlayEffect(SoundEffect.Button);
+            var popup = PopUpManager.Instance.OpenPopUp<LoadingRewardedAdsPopUpController>();
             popup.AdRewarded += OnAdRewardedFinished;
         }
 
@@ -127,18 +127,18 @@ namespace FourCrush.UI.Game.Popups
 
         private void OnAdRewardedFinished()
         {
-            MonoSingleton<AppController>.Instance.Model.Coins++;
+            AppController.Instance.Model.Coins++;
             
-            MonoSingleton<AppController>.Instance.Model.LastFreeAdsShowTime = DateTime.Now.Ticks;
+            AppController.Instance.Model.LastFreeAdsShowTime = DateTime.Now.Ticks;
 
             var globalConfigModel = new GlobalConfig(String.Empty)
             {
-                Model = MonoSingleton<AppController>.Instance.Model
+                Model = AppController.Instance.Model
             };
 		    
             globalConfigModel.Save();
 		    
-            MonoSingleton<AppController>.Instance.Model.SetChanged();
+            AppController.Instance.Model.SetChanged();
 
             ModelUpdate.SafeInvoke();
         }

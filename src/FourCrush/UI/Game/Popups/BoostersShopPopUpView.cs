@@ -26,7 +26,7 @@ namespace FourCrush.UI.Game.Popups
             base.OnModelChanged(model);
             CoinsComponent.CoinsText.text = model.Coins.ToString();
             
-            var oldTime = new DateTime(MonoSingleton<AppController>.Instance.Model.LastFreeAdsShowTime);
+            var oldTime = new DateTime(AppController.Instance.Model.LastFreeAdsShowTime);
             var span = new TimeSpan(0, 0, GameSettings.FREE_ADS_DELEY, 0) - (DateTime.Now.Subtract(oldTime));
 
             if (span.Ticks > 0)

@@ -52,8 +52,8 @@ namespace FourCrush.UI.Game.Popups
 
         private void OnStayButtonClicked()
         {
-            AbstractSoundManager<SoundManager, SoundEffect, MusicTheme>.Instance.PlayEffect(SoundEffect.Button);
-            var popup = MonoSingleton<PopUpManager>.Instance.OpenPopUp<BoostersShopPopUpController>();
+            SoundManager.Instance.PlayEffect(SoundEffect.Button);
+            var popup = PopUpManager.Instance.OpenPopUp<BoostersShopPopUpController>();
 
             popup.BoosterClose = BoosterClose;
             popup.ModelUpdate = ModelUpdate;
@@ -66,7 +66,7 @@ namespace FourCrush.UI.Game.Popups
             
             var globalConfigModel = new GlobalConfig(String.Empty)
             {
-                Model = MonoSingleton<AppController>.Instance.Model
+                Model = AppController.Instance.Model
             };
             
             globalConfigModel.Save();
@@ -78,27 +78,27 @@ namespace FourCrush.UI.Game.Popups
 
         private void OnMenuButtonClicked()
         {
-            AbstractSoundManager<SoundManager, SoundEffect, MusicTheme>.Instance.PlayEffect(SoundEffect.Button);
-            new GlobalConfig(String.Empty) { Model = MonoSingleton<AppController>.Instance.Model }.Save();
+            SoundManager.Instance.PlayEffect(SoundEffect.Button);
+            new GlobalConfig(String.Empty) { Model = AppController.Instance.Model }.Save();
             LoadScene<LobbySceneController>();
             Close();
         }
         
         private void OnShareButtonClicked()
         {
-            AbstractSoundManager<SoundManager, SoundEffect, MusicTheme>.Instance.PlayEffect(SoundEffect.Button);
+            SoundManager.Instance.PlayEffect(SoundEffect.Button);
             NativeShare.Share($"My best score is = {_currentScore}\nhttp://links.example/share", string.Empty, string.Empty, "Four Crush", "text/html", false, "Select sharing app");
         }
         
         private void OnRateButtonClicked()
         {
-            AbstractSoundManager<SoundManager, SoundEffect, MusicTheme>.Instance.PlayEffect(SoundEffect.Button);
-            MonoSingleton<PopUpManager>.Instance.OpenPopUp<RateUsPopUpController>();
+            SoundManager.Instance.PlayEffect(SoundEffect.Button);
+            PopUpManager.Instance.OpenPopUp<RateUsPopUpController>();
         }
         
         private void OnTimerEnded()
         {
-            var popup = MonoSingleton<PopUpManager>.Instance.OpenPopUp<LoadingPopUpController>(false);
+            var popup = PopUpManager.Instance.OpenPopUp<LoadingPopUpController>(false);
             popup.Closed += OnGameOverPopupShow;
         }
 
