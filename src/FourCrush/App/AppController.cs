@@ -23,7 +23,7 @@ namespace FourCrush.App
         {
             base.Init();
             
-            GlobalConfig config = (GlobalConfig.Load(GlobalConfig.FileName) ?? GlobalConfig.LoadFromResources(GlobalConfig.FileName));
+            GlobalConfig config = GlobalConfig.Load(GlobalConfig.FileName) ?? GlobalConfig.LoadFromResources(GlobalConfig.FileName);
 
             Model = config.Model;
             

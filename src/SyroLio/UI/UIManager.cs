@@ -339,14 +339,14 @@ namespace SyroLio.UI
             if (singletone)
             {
                 // Closes one already active instance before opening the new one.
-                var instance = (UIPopUpController) UnityEngine.Object.FindObjectOfType<T>();
+                var instance = UnityEngine.Object.FindObjectOfType<T>();
                 if (instance != null)
                     ClosePopUp(instance);
             }
 
             // Must precede creation so the new pop-up's PollArgs receives these arguments.
             _args.Push(args);
-            var comp = PrefabFactory.CreateInstance<T>() as T;
+            var comp = PrefabFactory.CreateInstance<T>();
 
             // Raised before the pop-up is added to the list and before its sorting order is set.
             if (_popUpIsOpen != null)

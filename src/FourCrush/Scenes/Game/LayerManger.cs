@@ -48,7 +48,7 @@ namespace FourCrush.Scenes.Game
                 newMat = new Material(maskableGraphic.material.shader);
                 _cachedMaterials.Add(key, newMat);
             }
-            newMat.renderQueue = renderQueue.GetHashCode();
+            newMat.renderQueue = renderQueue;
             maskableGraphic.material = newMat;
         }
     }

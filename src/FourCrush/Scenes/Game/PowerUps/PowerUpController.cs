@@ -69,9 +69,9 @@ namespace FourCrush.Scenes.Game.PowerUps {
 
                 Terminate(powerUpType);
                 _powerUpModel.PowerUpType = powerUpType;
-                PowerUpExecute<BoosterBombCommand>((StateCommand) => {
+                PowerUpExecute<BoosterBombCommand>(command => {
                     _powerUpModel.PowerUpType = PowerUpType.NONE;
-                    onExecuted.SafeInvoke(StateCommand);
+                    onExecuted.SafeInvoke(command);
                 });
 
                 AppController.Instance.Model.Bombs--;
@@ -105,11 +105,11 @@ namespace FourCrush.Scenes.Game.PowerUps {
 
             Terminate(powerUpType);
 
-            PowerUpExecute<BoosterRemoveShapeCommand>((StateCommand) => {
+            PowerUpExecute<BoosterRemoveShapeCommand>(command => {
                 if(_sceneController.FieldController.IsLose(false)) {
                     _sceneController.StateMachine.ApplyState<States.GameRewardState>();
                 }
-                onExecuted.SafeInvoke(StateCommand);
+                onExecuted.SafeInvoke(command);
             });
         }
 
@@ -141,7 +141,7 @@ namespace FourCrush.Scenes.Game.PowerUps {
         }
 
         public void Reset() {
-            var config = SyroLio.Configs.Config<PoweUpConfig, JsonSerializationPolicy>.LoadFromResources(PoweUpConfig.FileName);
+            var config = PoweUpConfig.LoadFromResources(PoweUpConfig.FileName);
             _sceneController.View.Model.Coins += config.Boost5x5.Price * AppController.Instance.Model.Bombs;
             _sceneController.View.Model.Coins += config.BoostRotate.Price * AppController.Instance.Model.Rotates;
             _sceneController.View.Model.Coins += config.BoostRemove.Price * AppController.Instance.Model.Removes;
@@ -173,7 +173,7 @@ namespace FourCrush.Scenes.Game.PowerUps {
             if(_powerUpModel.CurrentCommand) {
                 _powerUpModel.CurrentCommand.Stop();
             }
-            _powerUpModel.CurrentCommand = (PowerUpCommand)MonoCommand.Execute<T>(_sceneController);
+            _powerUpModel.CurrentCommand = MonoCommand.Execute<T>(_sceneController);
             _powerUpModel.CurrentCommand.OnExecute += onExecuted;
         }
     }

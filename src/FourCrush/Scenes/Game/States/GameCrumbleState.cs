@@ -56,8 +56,7 @@ public class GameCrumbleState : GameState {
 
 		_model.SelectedCellMap.Clear();
 
-		var prevCache = new ShapeCellConfig(_model.NextShapeCells);
-		_model.CurrentShapeCells = prevCache;
+		_model.CurrentShapeCells = new ShapeCellConfig(_model.NextShapeCells);
 		_model.NextShapeCells = Controller.FieldController.GenerateShapeData();
 
 		_currentShapeComponent.InitializeCells(_model.CurrentShapeCells,

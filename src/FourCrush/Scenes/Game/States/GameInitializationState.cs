@@ -31,16 +31,13 @@ public class GameInitializationState : GameState {
 
 		_model.SelectedCellMap = new List<CellComponent>();
 
-		var rawData = SyroLio.Configs.Config<ShapeConfig, JsonSerializationPolicy>
-				.LoadFromResources("shapes_config.json");
-
-		var bricksConfig = rawData.Shapes;
-		var fieldConfig = SyroLio.Configs.Config<FieldConfig, JsonSerializationPolicy>.Load(FieldConfig.FileName)
-				?? SyroLio.Configs.Config<FieldConfig, JsonSerializationPolicy>.LoadFromResources(FieldConfig.FileName);
+		var shapeTemplates = ShapeConfig.LoadFromResources(ShapeConfig.FileName).Shapes;
+		var fieldConfig = FieldConfig.Load(FieldConfig.FileName)
+				?? FieldConfig.LoadFromResources(FieldConfig.FileName);
 
 		View.Model.CurrentScore = fieldConfig.Score;
 
-		FieldController.Initialize(bricksConfig);
+		FieldController.Initialize(shapeTemplates);
 		PowerUpController.Initialize();
 
 		if(fieldConfig.IsDefaultConfig) {

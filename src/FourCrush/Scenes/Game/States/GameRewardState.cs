@@ -58,7 +58,7 @@ namespace FourCrush.Scenes.Game.States
             
             #endregion
             
-            SocialManager.ReportScore("YOUR_BEST_SCORE_LEADERBOARD_ID", (long) score);
+            SocialManager.ReportScore("YOUR_BEST_SCORE_LEADERBOARD_ID", score);
             
             _popup = PopUpManager.Instance.OpenPopUp<GameOverPopUpController>(score);
             _popup.NewGame += OnNewGameButtonClick;

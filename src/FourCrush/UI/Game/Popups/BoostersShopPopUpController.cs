@@ -33,7 +33,7 @@ namespace FourCrush.UI.Game.Popups
             
             View.Model = AppController.Instance.Model;
 
-            var boostersConfig = Config<PoweUpConfig, JsonSerializationPolicy>.LoadFromResources(PoweUpConfig.FileName);
+            var boostersConfig = PoweUpConfig.LoadFromResources(PoweUpConfig.FileName);
             View.CoinsComponent.CoinsText.text = View.Model.Coins.ToString();
             
             _totalPrice = 0;
