@@ -12,7 +12,7 @@ public class ScoreComponent : MGComponent
 
     private float _fadeTimer = 1.0f;
 
-    public int _currentScore { get; private set; }
+    public int CurrentScore { get; private set; }
 
     public void StartScoreAnim(int score)
     {
@@ -21,7 +21,7 @@ public class ScoreComponent : MGComponent
 
     private IEnumerator StartCounter(int score)
     {
-        float delta = score - _currentScore;
+        float delta = score - CurrentScore;
         if (delta == 0)
         {
             yield break;
@@ -35,10 +35,10 @@ public class ScoreComponent : MGComponent
             {
                 factor = 1;
             }
-            while (_currentScore < score)
+            while (CurrentScore < score)
             {
-                _currentScore += factor;
-                _scoreText.text = _currentScore.ToString();
+                CurrentScore += factor;
+                _scoreText.text = CurrentScore.ToString();
                 if (delta > 100)
                     yield return new WaitForEndOfFrame();
                 else
@@ -51,14 +51,14 @@ public class ScoreComponent : MGComponent
             {
                 factor = -1;
             }
-            while (_currentScore > score)
+            while (CurrentScore > score)
             {
-                _currentScore += factor;
-                _scoreText.text = _currentScore.ToString();
+                CurrentScore += factor;
+                _scoreText.text = CurrentScore.ToString();
                 yield return new WaitForEndOfFrame();
             }
         }
-        _currentScore = score;
+        CurrentScore = score;
         _scoreText.text = score.ToString();
         CounterFinish();
     }

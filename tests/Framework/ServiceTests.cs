@@ -84,7 +84,7 @@ namespace FourCrush.Tests.Framework
             Engine.RunSeconds(0.3f);
             Assert.InRange(int.Parse(text.text), 1, score - 1);
             Engine.RunSeconds(1f);
-            Assert.Equal((score.ToString(), score), (text.text, counter._currentScore));
+            Assert.Equal((score.ToString(), score), (text.text, counter.CurrentScore));
         }
 
         [Fact]

@@ -114,8 +114,8 @@ namespace FourCrush.Scenes.Game
             {
                 cell.DestroyJar();
             }
-            var _flyScore = _poolManager.Spawn<FlyScoreComponent>(CellType.SCORE_TEXT, ElementType.NONE, cells.Last().transform);
-            _flyScore.Initialize(cells.Count);
+            var flyScore = _poolManager.Spawn<FlyScoreComponent>(CellType.SCORE_TEXT, ElementType.NONE, cells.Last().transform);
+            flyScore.Initialize(cells.Count);
             SoundManager.Instance.PlayEffect(SoundEffect.Destroy);
             return cells.Count;
         }
@@ -142,9 +142,9 @@ namespace FourCrush.Scenes.Game
                     _model.CellMap[cell].DestroyJar();
                 }
 
-                var _flyScore = _poolManager.Spawn<FlyScoreComponent>(CellType.SCORE_TEXT, ElementType.NONE, cells.Last().transform);
+                var flyScore = _poolManager.Spawn<FlyScoreComponent>(CellType.SCORE_TEXT, ElementType.NONE, cells.Last().transform);
                 
-                _flyScore.Initialize(currentSetScore);
+                flyScore.Initialize(currentSetScore);
                 score += currentSetScore;
             }
             SoundManager.Instance.PlayEffect(SoundEffect.Destroy);
@@ -169,9 +169,8 @@ namespace FourCrush.Scenes.Game
             }
             if (AppController.Instance.Model.Rotates > 0)
             {
-                bool isPowerUpHelps = true;
                 var shapeConfig1 = _model.CurrentShapeCells;   
-                isPowerUpHelps = !HasPlaceForShape(shapeConfig1.Cells);
+                bool isPowerUpHelps = !HasPlaceForShape(shapeConfig1.Cells);
                 if (!isPowerUpHelps)
                 {
                     return isPowerUpHelps;
@@ -199,19 +198,19 @@ namespace FourCrush.Scenes.Game
 
         public bool HasPlaceForShape(CellData[] cells)
         {
-            bool isLose = false;
+            bool hasPlace = false;
             for (int i = 0; i < _model.CellMap.Count; i++)
             {
                 for (int j = 0; j < _model.CellMap.Count; j++)
                 {
                     if (FieldAnalyzer.CanPasteShape(_model.CellMap, cells, new Vector2Int(i, j)))
                     {
-                        isLose = true;
+                        hasPlace = true;
                     }
                 }
             }
 
-            return isLose;
+            return hasPlace;
         }
 
         public void AddBooster()

@@ -158,8 +158,8 @@ namespace SyroLio.UI.Controls
                     // callback.
                     if (Mathf.Abs(Area.velocity.x + Area.velocity.y) < kMinVelocity)
                     {
-                        float mathX = Mathf.Abs(Area.velocity.x + Area.velocity.y);
-                        Area.velocity = new Vector2(Math.Max(kMinVelocity, mathX)*Math.Sign(Area.velocity.x), Math.Max(kMinVelocity, mathX)*Math.Sign(Area.velocity.y));
+                        float speed = Mathf.Abs(Area.velocity.x + Area.velocity.y);
+                        Area.velocity = new Vector2(Math.Max(kMinVelocity, speed)*Math.Sign(Area.velocity.x), Math.Max(kMinVelocity, speed)*Math.Sign(Area.velocity.y));
                         if (_previousScrollPageNumber != PageNumber)
                         {
                             Area.StopMovement();

@@ -156,7 +156,7 @@ namespace FourCrush.Scenes.Game.Utils
                 {
                     _cellSetsList.Add(new List<Vector2Int>());
                     _boosterSetsList.Add(new List<Vector2Int>());
-                    MagicMethod(cellData.Key.x, cellData.Key.y, cellData.Value.ElementType);
+                    FillCellSet(cellData.Key.x, cellData.Key.y, cellData.Value.ElementType);
 
                     if (_cellSetsList[_cellSetsList.Count - 1].Count < 4)
                     {
@@ -177,32 +177,32 @@ namespace FourCrush.Scenes.Game.Utils
             return data;
         }
 
-        private static void MagicMethod(int x, int y, ElementType color)
+        private static void FillCellSet(int x, int y, ElementType color)
         {
             _isCheckedMap[new Vector2Int(x, y)] = true;
 
             if (_isCheckedMap.ContainsKey(new Vector2Int(x - 1, y)) && !_isCheckedMap[new Vector2Int(x - 1, y)] &&
                 _cellDataMap[new Vector2Int(x - 1, y)].ElementType == color)
             {
-                MagicMethod(x - 1, y, color);
+                FillCellSet(x - 1, y, color);
             }
 
             if (_isCheckedMap.ContainsKey(new Vector2Int(x, y + 1)) && !_isCheckedMap[new Vector2Int(x, y + 1)] &&
                 _cellDataMap[new Vector2Int(x, y + 1)].ElementType == color)
             {
-                MagicMethod(x, y + 1, color);
+                FillCellSet(x, y + 1, color);
             }
 
             if (_isCheckedMap.ContainsKey(new Vector2Int(x + 1, y)) && !_isCheckedMap[new Vector2Int(x + 1, y)] &&
                 _cellDataMap[new Vector2Int(x + 1, y)].ElementType == color)
             {
-                MagicMethod(x + 1, y, color);
+                FillCellSet(x + 1, y, color);
             }
 
             if (_isCheckedMap.ContainsKey(new Vector2Int(x, y - 1)) && !_isCheckedMap[new Vector2Int(x, y - 1)] &&
                 _cellDataMap[new Vector2Int(x, y - 1)].ElementType == color)
             {
-                MagicMethod(x, y - 1, color);
+                FillCellSet(x, y - 1, color);
             }
 
             _cellSetsList[_cellSetsList.Count - 1].Add(new Vector2Int(x, y));

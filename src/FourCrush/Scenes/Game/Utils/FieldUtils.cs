@@ -25,18 +25,16 @@ namespace FourCrush.Scenes.Game.Utils
         public static Vector2Int CalculateIndexOfHoverCell(Vector2 position, float fieldHeight, float fieldWidth,
             float canvasScale)
         {
-            int j = CalculateIndexOfCellByPosition(fieldWidth, position.x, 11, canvasScale);
-            int i = CalculateIndexOfCellByPosition(fieldHeight, position.y, 11, canvasScale);
-            var hoverIndex = new Vector2Int(i, j);
-            return hoverIndex;
+            int j = CalculateIndexOfCellByPosition(fieldWidth, position.x, GameSettings.FIELD_WIDTH, canvasScale);
+            int i = CalculateIndexOfCellByPosition(fieldHeight, position.y, GameSettings.FIELD_HEIGHT, canvasScale);
+            return new Vector2Int(i, j);
         }
 
-        public static int CalculateIndexOfCellByPosition(float axisWight, float position, int amountCell,
+        public static int CalculateIndexOfCellByPosition(float axisWidth, float position, int amountCell,
             float canvasScale)
         {
-            float FULL_WIDTH = axisWight / amountCell * canvasScale;
-            float cellIndexF = position / FULL_WIDTH;
-            return Mathf.RoundToInt(cellIndexF);
+            float cellSize = axisWidth / amountCell * canvasScale;
+            return Mathf.RoundToInt(position / cellSize);
         }
 
         public static Vector2 GetRectPositionFromRect(RectTransform target, RectTransform fromTarget,
@@ -92,7 +90,7 @@ namespace FourCrush.Scenes.Game.Utils
         public static ShapeCellConfig RotateShape(ShapeCellConfig shapeCellConfig)
         {
             CellData[,] doubleDimensionCells = ConvertSingleArrayToDouble(shapeCellConfig.Cells, GameSettings.SHAPE_HEIGHT);
-            CellData[,] newCellDoubleDimension = new CellData[GameSettings.SHAPE_HEIGHT, GameSettings.FIELD_WIDTH];
+            CellData[,] newCellDoubleDimension = new CellData[GameSettings.SHAPE_HEIGHT, GameSettings.SHAPE_WIDTH];
 
             for (int i = 0; i < GameSettings.SHAPE_HEIGHT; i++)
             {
@@ -104,11 +102,11 @@ namespace FourCrush.Scenes.Game.Utils
                 }
             }
 
-            var offsetY = shapeCellConfig.Offset.x;
-            var offsetX = shapeCellConfig.Offset.y;
+            var offsetX = shapeCellConfig.Offset.x;
+            var offsetY = shapeCellConfig.Offset.y;
 
-            shapeCellConfig.Offset.x = -offsetX;
-            shapeCellConfig.Offset.y = offsetY;
+            shapeCellConfig.Offset.x = -offsetY;
+            shapeCellConfig.Offset.y = offsetX;
             shapeCellConfig.Cells = ConvertDoubleArrayToSingle(newCellDoubleDimension, GameSettings.SHAPE_HEIGHT);
             return shapeCellConfig;
         }
