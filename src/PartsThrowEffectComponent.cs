@@ -15,7 +15,7 @@ public class PartsThrowEffectComponent : EffectComponent
     {
         for (int i = 0; i < _partsImages.Count; i++)
         {
-            _partsImages[i].rectTransform.anchoredPosition = new Vector2(0, 0);
+            _partsImages[i].rectTransform.anchoredPosition = Vector2.zero;
             _partsImages[i].rectTransform.rotation = Quaternion.identity;
             _partsImages[i].rectTransform.sizeDelta = new Vector2(70, 70);
             _partsImages[i].color = new Color(_partsImages[i].color.r, _partsImages[i].color.g, _partsImages[i].color.b, 1);

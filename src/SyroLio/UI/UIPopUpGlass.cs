@@ -31,7 +31,7 @@ namespace SyroLio.UI
         public void SetInvisible()
         {
             // Zero alpha hides the backdrop while the button still catches clicks.
-            _imgBackground.color = new Color(0,0,0,0);
+            _imgBackground.color = Color.clear;
         }
 
         private void OnClickGlass()

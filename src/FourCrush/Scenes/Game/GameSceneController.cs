@@ -11,6 +11,7 @@ using SyroLio.UI;
 
 using UnityEngine;
 using FourCrush.Scenes.Game.Pool;
+using Sources.FourCrush.Configs;
 
 namespace FourCrush.Scenes.Game
 {
@@ -80,7 +81,7 @@ namespace FourCrush.Scenes.Game
                 AppController.Instance.Model.CurrentBestScore = View.Model.CurrentScore;
             }
 
-            Sources.FourCrush.Configs.GlobalConfig saver = new Sources.FourCrush.Configs.GlobalConfig(string.Empty);
+            GlobalConfig saver = new GlobalConfig(string.Empty);
             saver.Model = AppController.Instance.Model;
             saver.Save();
             

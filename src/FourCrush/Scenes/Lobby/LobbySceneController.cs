@@ -77,7 +77,7 @@ namespace FourCrush.Scenes.Lobby
         private void OnSimpleGameButtonClicked()
         {
             SoundManager.Instance.PlayEffect(SoundEffect.Button);
-            LoadScene<GameSceneController>(typeof(GameSceneController));
+            LoadScene<GameSceneController>();
         }
 
         private void OnLevelGameButtonClicked()

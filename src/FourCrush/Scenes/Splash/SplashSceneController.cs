@@ -27,7 +27,7 @@ namespace FourCrush.Scenes.Splash
 
             CoroutineRunner.Wait(2, () =>
                {
-                   LoadScene<LobbySceneController>(typeof(LobbySceneController));
+                   LoadScene<LobbySceneController>();
                });
         }
 

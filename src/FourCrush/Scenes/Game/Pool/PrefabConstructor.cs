@@ -62,8 +62,6 @@ namespace FourCrush.Scenes.Game.Pool {
         }
 
         public static string CreatePrefabName(CellType cellType, ElementType elementType) {
-            var prefabName = string.Empty;
-
             if(cellType == CellType.ELEMENT) {
                 return _jarMap[elementType];
             }
@@ -86,7 +84,7 @@ namespace FourCrush.Scenes.Game.Pool {
                 return _scoreTextMap[elementType];
             }
 
-            return prefabName;
+            return string.Empty;
         }
     }
 }
