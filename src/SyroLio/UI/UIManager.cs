@@ -294,7 +294,7 @@ namespace SyroLio.UI
         {
             // Destroyed Unity objects compare equal to null, so pop-ups destroyed without
             // ClosePopUp are not counted.
-            get { return System.Linq.Enumerable.Count(Instance._popUps, temp => null != temp); }
+            get { return System.Linq.Enumerable.Count(Instance._popUps, popUp => null != popUp); }
         }
 
         /// <summary>

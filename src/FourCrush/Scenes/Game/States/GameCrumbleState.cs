@@ -29,7 +29,7 @@ public class GameCrumbleState : GameState {
 	private DraggableShapeComponent _currentShapeComponent;
 	private ShapeComponent _nextShapeComponent;
 
-	StateCommand _chashedCommand = null;
+	StateCommand _cachedCommand = null;
 	#endregion
 
 	protected override void OnStart(object[] args) {

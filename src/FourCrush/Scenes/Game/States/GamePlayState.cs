@@ -20,7 +20,7 @@ namespace FourCrush.Scenes.Game.States
 
         private FieldModel _model => Controller.FieldController.Model;
 
-        private StateCommand _chashedCommand;
+        private StateCommand _cachedCommand;
 
         protected override void OnStart(object[] args)
         {

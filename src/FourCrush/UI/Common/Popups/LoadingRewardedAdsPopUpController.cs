@@ -33,9 +33,9 @@ namespace FourCrush.UI.Common.Popups
             UnityAdService.Instance.AdFinished += OnAdFinished;
             UnityAdService.Instance.AdClosed += OnAdClosed;
             if (AdRewarded != null)
-                UnityAdService.Instance.Show(OnRewardAdLoded);
+                UnityAdService.Instance.Show(OnRewardAdLoaded);
             else
-                UnityAdService.Instance.ShowInterstitial(OnInterstitialAdRewardLoded);
+                UnityAdService.Instance.ShowInterstitial(OnInterstitialAdLoaded);
         }
 
         protected override void OnReleaseResources()
@@ -46,14 +46,14 @@ namespace FourCrush.UI.Common.Popups
             UnityAdService.Instance.AdClosed -= OnAdClosed;
         }
 
-        private void OnRewardAdLoded()
+        private void OnRewardAdLoaded()
         {
-            UnityAdService.Instance.Show(OnRewardAdLoded);
+            UnityAdService.Instance.Show(OnRewardAdLoaded);
         }
 
-        private void OnInterstitialAdRewardLoded()
+        private void OnInterstitialAdLoaded()
         {
-            UnityAdService.Instance.ShowInterstitial(OnInterstitialAdRewardLoded);
+            UnityAdService.Instance.ShowInterstitial(OnInterstitialAdLoaded);
         }
 
         private void OnAdFailed()
