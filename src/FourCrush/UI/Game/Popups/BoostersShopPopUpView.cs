@@ -31,7 +31,7 @@ namespace FourCrush.UI.Game.Popups
 
             if (span.Ticks > 0)
             {
-                TimeTxt.text = $"{span.Minutes}:{string.Format("{0:00}", span.Seconds)}";
+                TimeTxt.text = $"{span.Minutes}:{span.Seconds:00}";
                 BtnVideo.interactable = false;
 				
                 return;
